@@ -710,17 +710,17 @@ namespace Agent
             AddFontMemResourceEx(pointerRegular, (uint)Properties.Resources.NanumBarunGothic.Length, IntPtr.Zero, ref pcFonts);
             Marshal.FreeCoTaskMem(pointerRegular);
 
-            largeTitle = new Font(fonts.Families[0], 30, FontStyle.Bold, GraphicsUnit.Pixel);
-            title = new Font(fonts.Families[0], 25, FontStyle.Bold, GraphicsUnit.Pixel);
-            h1 = new Font(fonts.Families[0], 19, FontStyle.Bold, GraphicsUnit.Pixel);
-            h2 = new Font(fonts.Families[0], 16, FontStyle.Regular, GraphicsUnit.Pixel);
-            h3 = new Font(fonts.Families[0], 15, FontStyle.Regular, GraphicsUnit.Pixel);
-            c1 = new Font(fonts.Families[0], 14, FontStyle.Regular, GraphicsUnit.Pixel);
-            c1b = new Font(fonts.Families[0], 14, FontStyle.Bold, GraphicsUnit.Pixel);
-            c2 = new Font(fonts.Families[0], 12, FontStyle.Regular, GraphicsUnit.Pixel);
-            c2b = new Font(fonts.Families[0], 12, FontStyle.Bold, GraphicsUnit.Pixel);
-            c3b = new Font(fonts.Families[0], 11, FontStyle.Bold, GraphicsUnit.Pixel);
-            c3 = new Font(fonts.Families[0], 11, FontStyle.Regular, GraphicsUnit.Pixel);
+            largeTitle = new Font(fonts.Families[0].Name, 30, FontStyle.Bold, GraphicsUnit.Pixel);
+            title = new Font(fonts.Families[0].Name, 25, FontStyle.Bold, GraphicsUnit.Pixel);
+            h1 = new Font(fonts.Families[0].Name, 19, FontStyle.Bold, GraphicsUnit.Pixel);
+            h2 = new Font(fonts.Families[0].Name, 16, FontStyle.Regular, GraphicsUnit.Pixel);
+            h3 = new Font(fonts.Families[0].Name, 15, FontStyle.Regular, GraphicsUnit.Pixel);
+            c1 = new Font(fonts.Families[0].Name, 14, FontStyle.Regular, GraphicsUnit.Pixel);
+            c1b = new Font(fonts.Families[0].Name, 14, FontStyle.Bold, GraphicsUnit.Pixel);
+            c2 = new Font(fonts.Families[0].Name, 12, FontStyle.Regular, GraphicsUnit.Pixel);
+            c2b = new Font(fonts.Families[0].Name, 12, FontStyle.Bold, GraphicsUnit.Pixel);
+            c3b = new Font(fonts.Families[0].Name, 11, FontStyle.Bold, GraphicsUnit.Pixel);
+            c3 = new Font(fonts.Families[0].Name, 11, FontStyle.Regular, GraphicsUnit.Pixel);
         }
 
         private void LoadDB()
@@ -919,7 +919,7 @@ namespace Agent
                         insertNotesCommand.Parameters[4].Value = nb.Updated.ToString();
                         insertNotesCommand.Parameters[5].Value = nb.Title;
                         insertNotesCommand.Parameters[6].Value = nb.AppVersion;
-                        insertNotesCommand.Parameters[7].Value = (nb.isMoleskine) ? 1 : 0;
+                        insertNotesCommand.Parameters[7].Value = (nb.isEvvovex) ? 1 : 0;
                         insertNotesCommand.Parameters[8].Value = nb.ZipFile;
                         insertNotesCommand.Parameters[9].Value = nb.ZipFileSize.ToString();
                         insertNotesCommand.Parameters[10].Value = nb.Thumbnail;
@@ -1001,7 +1001,7 @@ namespace Agent
                         insertNotesCommand.Parameters[4].Value = nb.Updated.ToString();
                         insertNotesCommand.Parameters[5].Value = nb.Title;
                         insertNotesCommand.Parameters[6].Value = nb.AppVersion;
-                        insertNotesCommand.Parameters[7].Value = (nb.isMoleskine) ? 1 : 0;
+                        insertNotesCommand.Parameters[7].Value = (nb.isEvvovex) ? 1 : 0;
                         insertNotesCommand.Parameters[8].Value = nb.ZipFile;
                         insertNotesCommand.Parameters[9].Value = nb.ZipFileSize.ToString();
                         insertNotesCommand.Parameters[10].Value = nb.Thumbnail;
@@ -1324,7 +1324,7 @@ namespace Agent
                     // -500ms for song preparation
                     timems -= 500;
 
-                    if(DlgSeekbar.GetInstance().state == DlgSeekbar.STATES.CLOSED)
+                    if(DlgSeekbar.GetInstance().state == DlgSeekbar.STATE.NONE)
                     {
                         BeginInvoke((MethodInvoker)(() =>
                         {
@@ -1712,11 +1712,13 @@ namespace Agent
                     _stroke.linkType = (string)stroke["linkType"];
                     _stroke.dataPointer = 1;
                     byte[] dotByte = (byte[])stroke["dots"];
-                    for (int j = 0; j < _stroke.dotSize - 1; j++)
+                    for (int j = 0; j < _stroke.dotSize; j++)
                     {
                         CDot dot = new CDot();
                         dot.deltaTime = BitConverter.ToInt16(dotByte, j * 17);
                         dot.fForce = BitConverter.ToSingle(dotByte, j * 17 + 2);
+                        dot.Timestamp = (j == 0 ? _stroke.downtime : _stroke.dots[j - 1].Timestamp) + (ushort)dot.deltaTime;
+                        dot.Force = (int)Math.Round(dot.fForce * _stroke.maxForce);
                         dot.X = BitConverter.ToSingle(dotByte, j * 17 + 6);
                         dot.Y = BitConverter.ToSingle(dotByte, j * 17 + 10);
                         dot.TiltX = dotByte[j * 17 + 14];

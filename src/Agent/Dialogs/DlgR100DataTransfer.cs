@@ -88,11 +88,11 @@ namespace Agent.Dialogs
 
             btnCancel.Text          = Str.Cancel;
             btnCancel.Location      = new Point(470, 420);
-            Util.SetBtnOption(ref btnCancel, Util.BUTTON_SIZE.MEDIUM, Util.BUTTON_STYLE.SECONDARY);
+            Util.SetBtnOption(ref btnCancel, Util.BUTTON_SIZE.MEDIUM, 1);
 
             btnOK.Text              = Str.OK;
             btnOK.Location          = new Point(620, 420);
-            Util.SetBtnOption(ref btnOK, Util.BUTTON_SIZE.MEDIUM, Util.BUTTON_STYLE.PRIMARY);
+            Util.SetBtnOption(ref btnOK, Util.BUTTON_SIZE.MEDIUM, 0);
 
             //  중앙 배경판
             labelPercent.Font       = MainFrm.GetInstance().largeTitle;
@@ -395,7 +395,7 @@ namespace Agent.Dialogs
                                     var dot         = new CDot();
 
                                     //  timestamp
-                                    dot.deltaTime   = (int)buffer[start];
+                                    dot.deltaTime   = (short)buffer[start];
 
                                     //  Force
                                     dot.Force       = BitConverter.ToInt16(buffer, start + 1);
@@ -485,7 +485,7 @@ namespace Agent.Dialogs
 
                     // The output name comes from the recording's base name. CreateFileAsync with
                     // ReplaceExisting overwrites an earlier import of the same recording.
-                    var fileName                = Util.ChangeAudioiName_DalmeLin(Path.GetFileNameWithoutExtension(file.Name));
+                    var fileName                = Util.ChangeAudioiName_PeldevioStudio(Path.GetFileNameWithoutExtension(file.Name));
 
                     var amrCopyFile             = await targetFolder.CreateFileAsync(string.Format("{0}.m4a", fileName), CreationCollisionOption.ReplaceExisting);
 

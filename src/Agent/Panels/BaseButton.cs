@@ -101,7 +101,7 @@ namespace Agent.Panels
         /// </summary>
         public void OnClickExtraIcon(object sender, EventArgs e)
         {
-            if (Settings.GetInstance().language == Settings.LANGUAGE_KO)
+            if (Settings.GetInstance().language == Settings.SETTING_LANGUAGE.korean)
             {
                 if (extraURL_KO != "")
                     Util.ShowURL(extraURL_KO);
@@ -122,7 +122,7 @@ namespace Agent.Panels
         /// </summary>
         public void OnHoverExtraIcon(object sender, EventArgs e)
         {
-            if (Settings.GetInstance().language == Settings.LANGUAGE_KO)
+            if (Settings.GetInstance().language == Settings.SETTING_LANGUAGE.korean)
             {
                 toolTip.SetToolTip(extraIcon, extraHover_KO);
             }

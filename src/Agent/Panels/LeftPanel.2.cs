@@ -65,7 +65,7 @@ namespace Agent.Panels
             }
             else
             {
-                tileSetting.SetExtraVisible(Settings.GetInstance().syncState == Util.R100_SYNC_STATE.OK);
+                tileSetting.SetExtraVisible(Settings.GetInstance().syncState == 100);
             }
 
 

@@ -122,7 +122,7 @@ namespace Agent.Panels
                 // to SCAN.
                 if (!Settings.GetInstance().isMinimizeNoti)
                     MainFrm.GetInstance().ShowNotification(Str.DLG_Disconnected, 3000);
-                MainFrm.GetInstance().SetState(MainFrm.STATE.SCAN);
+                MainFrm.GetInstance().SetState((int)MainFrm.MENU.BTN_PEN);
             }
         }
 

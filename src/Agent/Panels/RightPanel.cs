@@ -96,7 +96,7 @@ namespace Agent.Panels
             btnScroll.MouseUp += new MouseEventHandler(MainFrm.GetInstance().MainFrm_MouseUp);
             Controls.Add(btnScroll);
 
-            Util.SetBtnOption(ref btnScan, Util.BUTTON_SIZE.LARGE, Util.STICK_POSITION.NONE);
+            Util.SetBtnOption(ref btnScan, Util.BUTTON_SIZE.LARGE, 0);
             // panelRegisterdPen must live inside penListPanel. Clear() re-adds it for the same
             // reason.
             penListPanel.Controls.Add(panelRegisterdPen);

@@ -303,13 +303,13 @@ namespace Agent.Panels
                     MainFrm.GetInstance().ShowNotification(Str.DLG_Disconnected, 3000);
                 }
 
-                MainFrm.GetInstance().SetState(MainFrm.STATE.NOPEN);
+                MainFrm.GetInstance().SetState((int)MainFrm.MENU.BTN_PEN);
             }
         }
 
         private void btnBack_Click(object sender, EventArgs e)
         {
-            MainFrm.GetInstance().SetState(MainFrm.STATE.NOPEN);
+            MainFrm.GetInstance().SetState((int)MainFrm.MENU.BTN_PEN);
         }
 
         private void btnDataTransfer_Click(object sender, EventArgs e)
