@@ -3,4 +3,11 @@
 set -e
 cd "$(dirname "$0")"
 dotnet build tests/Tests.csproj -nologo -v q
-MONO_IOMAP=all xvfb-run -a mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe tests/bin/Debug/net48/Tests.dll -noshadow -parallel none
+OUT=tests/bin/Debug/net48
+cp ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.* "$OUT"/
+export HOME="$(mktemp -d)" MONO_IOMAP=all PEN_VIRTUAL_PENS="$(mktemp -d)/pens.json"
+cd "$OUT"
+status=0
+xvfb-run -a -s "-screen 0 1400x1000x24" mono xunit.console.exe Tests.dll -noshadow -parallel none -xml results.xml || status=$?
+python3 -c "import xml.etree.ElementTree as E; a=E.parse('results.xml').getroot().find('assembly'); print(a.get('passed'), 'passed,', int(a.get('failed'))+int(a.get('errors')), 'failed')"
+exit $status

@@ -1,0 +1,88 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Agent.Tests
+{
+    // Runs the program as Program.Main does (MainFrm on its own UI thread) beside the stand-in ink server.
+    public class AppFixture : IDisposable
+    {
+        public static readonly string Home = Environment.GetEnvironmentVariable("HOME");
+        public const int ServerPort = 8897;
+        public Process Server;
+        public MainFrm Main;
+
+        public AppFixture()
+        {
+            File.Delete(Path.Combine(Application.StartupPath, "settings"));
+            StartServer();
+            Thread ui = new Thread(() =>
+            {
+                Main = MainFrm.GetInstance();
+                Application.Run(Main);
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
+            ui.Start();
+            Wait(() => Main != null && Main.IsHandleCreated && Ui(() => Main.currentScene != -1), 60000);
+        }
+
+        public void StartServer()
+        {
+            string dir = Path.GetDirectoryName(typeof(AppFixture).Assembly.Location);
+            Server = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(dir, "InkServer.exe") + "\" " + ServerPort + " \"" + Path.Combine(Home, "inkserver") + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            });
+            Server.StandardOutput.ReadLine();
+        }
+
+        public void StopServer()
+        {
+            Server.Kill();
+            Server.WaitForExit();
+        }
+
+        public void Ui(Action action)
+        {
+            Main.Invoke(action);
+        }
+
+        public T Ui<T>(Func<T> func)
+        {
+            return (T)Main.Invoke(func);
+        }
+
+        public static void Wait(Func<bool> condition, int timeout = 10000)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                Assert.True(watch.ElapsedMilliseconds < timeout, "timed out");
+                Thread.Sleep(50);
+            }
+        }
+
+        // Closes the message boxes and dialogs the program opens on its UI thread; returns their texts.
+        public string[] CloseDialogs(DialogResult result = DialogResult.OK)
+        {
+            return Ui(() => Application.OpenForms.Cast<Form>().Where(f => f != Main && f.Modal).ToArray()
+                .Select(f => { string text = string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)); f.DialogResult = result; return text; }).ToArray());
+        }
+
+        public void Dispose()
+        {
+            StopServer();
+        }
+    }
+
+    [CollectionDefinition("App")]
+    public class AppCollection : ICollectionFixture<AppFixture>
+    {
+    }
+}
