@@ -77,6 +77,8 @@ namespace Agent.Tests
 
         public void Dispose()
         {
+            // Mono's tray icon fails in the runner's shutdown while it is shown, as when the program exits
+            Ui(() => ((NotifyIcon)typeof(MainFrm).GetField("systemTray", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Main)).Visible = false);
             StopServer();
         }
     }
