@@ -1,10 +1,11 @@
 /*
  * Stand-in for the Win32 functions (user32.dll, gdi32.dll, kernel32.dll) that the program's
- * DllImport lines declare (MainFrm.cs, Util.cs) and that Mono on Linux does not provide.
+ * DllImport lines declare (MainFrm.cs, Util.cs, Utils/USBEject.cs) and that Mono on Linux does not provide.
  * Agent.exe.config maps those dll names here with <dllmap>; the build compiles this file with gcc.
  * There are no Win32 windows here: window calls find none and do nothing.
  */
 #include <dlfcn.h>
+#include <errno.h>
 #include <stddef.h>
 #include <stdint.h>
 
@@ -49,6 +50,13 @@ void *FindWindowEx(void *hWnd, void *childAfter, const char *className, void *wi
 void *LoadLibrary(const char *fileName)
 {
     return dlopen(fileName, RTLD_NOW);
+}
+
+/* There are no Windows volumes (\\.\X:) here, so USBEject opens none: INVALID_HANDLE_VALUE, ERROR_FILE_NOT_FOUND. */
+void *CreateFile(const uint16_t *fileName, uint32_t access, uint32_t share, void *security, uint32_t creation, uint32_t flags, void *tmpl)
+{
+    errno = ENOENT;
+    return (void *)(intptr_t)-1;
 }
 
 /* gdi32 */
