@@ -479,6 +479,10 @@ namespace Agent
 
         public void OnTimerAutoSync(Object sender, System.Timers.ElapsedEventArgs e)
         {
+            if (!Settings.GetInstance().isAutoSync)
+            {
+                return;
+            }
             _ = Task.Run(() => {
                 DataSync(true);
             });
