@@ -646,7 +646,7 @@ namespace Agent.Panels
         {
             Settings.GetInstance().isAutoSync = this.mtAutoSync.Checked;
 
-            // Turning auto-sync off only stores the flag.
+            // Turning auto-sync off only stores the flag, which OnTimerAutoSync reads before each sync.
             if (Settings.GetInstance().isAutoSync == true)
             {
                 if (Settings.GetInstance().isGuest == true)
