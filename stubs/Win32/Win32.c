@@ -2,16 +2,79 @@
  * Stand-in for the Win32 functions (user32.dll, gdi32.dll, kernel32.dll) that the program's
  * DllImport lines declare (MainFrm.cs, Util.cs) and that Mono on Linux does not provide.
  * Agent.exe.config maps those dll names here with <dllmap>; the build compiles this file with gcc.
- * There are no Win32 windows here: window calls find none and do nothing.
+ * The program's windows are X windows here: SendMessage does the caption drag (WM_NCLBUTTONDOWN);
+ * the other window calls find none and do nothing.
  */
 #include <dlfcn.h>
 #include <stddef.h>
 #include <stdint.h>
+#include <unistd.h>
 
 /* user32 */
 
+#define WM_NCLBUTTONDOWN 0xA1
+#define HTCAPTION 2
+#define BUTTON1_MASK (1 << 8)
+
+typedef unsigned long XID;
+
+/* The caption drag: the top-level X window of hWnd follows the pointer until the left button is up
+ * (libX11 is loaded here, so the build needs no X headers). */
+static void DragWindow(XID window)
+{
+    void *x11 = dlopen("libX11.so.6", RTLD_NOW);
+    void *(*openDisplay)(const char *);
+    int (*queryTree)(void *, XID, XID *, XID *, XID **, unsigned int *);
+    int (*queryPointer)(void *, XID, XID *, XID *, int *, int *, int *, int *, unsigned int *);
+    int (*getGeometry)(void *, XID, XID *, int *, int *, unsigned int *, unsigned int *, unsigned int *, unsigned int *);
+    int (*moveWindow)(void *, XID, int, int);
+    int (*xfree)(void *), (*flush)(void *), (*closeDisplay)(void *);
+    void *display;
+    XID root = 0, parent = 1, child, *children;
+    unsigned int count, width, height, border, depth, mask;
+    int startX, startY, x, y, localX, localY, winX, winY;
+
+    if (x11 == NULL)
+        return;
+    openDisplay = dlsym(x11, "XOpenDisplay");
+    queryTree = dlsym(x11, "XQueryTree");
+    queryPointer = dlsym(x11, "XQueryPointer");
+    getGeometry = dlsym(x11, "XGetGeometry");
+    moveWindow = dlsym(x11, "XMoveWindow");
+    xfree = dlsym(x11, "XFree");
+    flush = dlsym(x11, "XFlush");
+    closeDisplay = dlsym(x11, "XCloseDisplay");
+    display = openDisplay(NULL);
+    if (display == NULL)
+        return;
+    while (queryTree(display, window, &root, &parent, &children, &count))
+    {
+        if (children != NULL)
+            xfree(children);
+        if (parent == root)
+            break;
+        window = parent;
+    }
+    if (parent != root)
+    {
+        closeDisplay(display);
+        return;
+    }
+    getGeometry(display, window, &root, &winX, &winY, &width, &height, &border, &depth);
+    queryPointer(display, root, &root, &child, &startX, &startY, &x, &y, &mask);
+    while ((mask & BUTTON1_MASK) && queryPointer(display, root, &root, &child, &x, &y, &localX, &localY, &mask))
+    {
+        moveWindow(display, window, winX + x - startX, winY + y - startY);
+        flush(display);
+        usleep(10000);
+    }
+    closeDisplay(display);
+}
+
 int SendMessage(void *hWnd, int32_t msg, int32_t wParam, int32_t lParam)
 {
+    if (msg == WM_NCLBUTTONDOWN && wParam == HTCAPTION)
+        DragWindow((XID)hWnd);
     return 0;
 }
 

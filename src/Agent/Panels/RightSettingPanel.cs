@@ -646,7 +646,6 @@ namespace Agent.Panels
         {
             Settings.GetInstance().isAutoSync = this.mtAutoSync.Checked;
 
-            // Turning auto-sync off only stores the flag.
             if (Settings.GetInstance().isAutoSync == true)
             {
                 if (Settings.GetInstance().isGuest == true)
@@ -671,6 +670,8 @@ namespace Agent.Panels
                 if (isFirstSetting == false)
                     Task.Run(() => { MainFrm.GetInstance().DataSync(true); });
             }
+            else
+                MainFrm.GetInstance().syncTimer.Stop();
 
             isFirstSetting = false;
         }
