@@ -5,7 +5,8 @@ cd "$(dirname "$0")"
 dotnet build tests/Tests.csproj -nologo -v q
 OUT=tests/bin/Debug/net48
 cp ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.* "$OUT"/
-export HOME="$(mktemp -d)" MONO_IOMAP=all PEN_VIRTUAL_PENS="$(mktemp -d)/pens.json"
+export HOME="$(mktemp -d)"
+export MONO_IOMAP=all MONO_REGISTRY_PATH="$HOME/registry" PEN_VIRTUAL_PENS="$(mktemp -d)/pens.json"
 cd "$OUT"
 status=0
 xvfb-run -a -s "-screen 0 1400x1000x24" mono xunit.console.exe Tests.dll -noshadow -parallel none -xml results.xml || status=$?

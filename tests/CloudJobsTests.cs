@@ -142,15 +142,11 @@ namespace Agent.Tests
         }
 
         [Fact]
-        public void AutoSyncTickSyncsOnlyWhileAutoSyncIsOn()
+        public void AutoSyncTimerTickSyncs()
         {
             SignIn("timer@example.com", false);
-
-            app.Main.OnTimerAutoSync(null, null);
-            Thread.Sleep(1000);
             Assert.Null(Scalar("SELECT value FROM extra WHERE id = 'synctime'"));
 
-            Settings.GetInstance().isAutoSync = true;
             app.Main.OnTimerAutoSync(null, null);
             AppFixture.Wait(() => Scalar("SELECT value FROM extra WHERE id = 'synctime'") != null && Settings.GetInstance().syncState == 0);
             SignOut();

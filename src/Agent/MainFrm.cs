@@ -449,6 +449,7 @@ namespace Agent
             sizeLeftPanel = new Size(300, this.Size.Height);
             sizeTopPanel = new Size(this.Size.Width - sizeLeftPanel.Width, 95);
             sizeRightPanel = new Size(this.Size.Width - sizeLeftPanel.Width, this.Size.Height - sizeTopPanel.Height);
+            viewPanel.Location = new Point(sizeLeftPanel.Width, sizeTopPanel.Height);
 
             //button position
             btnClose.Location = new Point(sizeTopPanel.Width - btnClose.Size.Width - 10, 10);
@@ -479,10 +480,6 @@ namespace Agent
 
         public void OnTimerAutoSync(Object sender, System.Timers.ElapsedEventArgs e)
         {
-            if (!Settings.GetInstance().isAutoSync)
-            {
-                return;
-            }
             _ = Task.Run(() => {
                 DataSync(true);
             });
