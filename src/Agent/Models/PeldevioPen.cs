@@ -326,8 +326,7 @@ namespace Agent.Models
                 case DotTypes.PEN_UP:
                     Console.WriteLine("Controller: " + args.Dot.ToString());
                     // A stroke that WriteNoteInfo and CheckSymbol both accept is taken as a
-                    // symbol. That branch neither clears the stroke nor resets isOnStroke, so the
-                    // next PEN_DOWN finds leftover dots and inserts them.
+                    // symbol.
                     if (MainFrm.GetInstance().WriteNoteInfo(noteSimpleInfo) && MainFrm.GetInstance().CheckSymbol(stroke))
                     {
                         Console.WriteLine("SYMBOL");
@@ -358,9 +357,9 @@ namespace Agent.Models
                             // stretch the 700 ms continuation window.
                             lastPenUpTime = DateTimeOffset.Now.ToUnixTimeMilliseconds();
                         }
-                        stroke.Clear();
-                        isOnStroke = false;
                     }
+                    stroke.Clear();
+                    isOnStroke = false;
                     break;
             }
         }

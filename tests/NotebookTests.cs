@@ -1,0 +1,119 @@
+using Agent.Models;
+using BrareNor.Util;
+using System;
+using System.Data.SQLite;
+using System.IO;
+using System.Reflection;
+using Xunit;
+
+namespace Agent.Tests
+{
+    // Job 15: the notebook catalogue (datanote), notebook resources (.nproj) and symbols on paper.
+    [Collection("App")]
+    public class NotebookTests : IDisposable
+    {
+        private readonly AppFixture app;
+
+        public NotebookTests(AppFixture app)
+        {
+            this.app = app;
+        }
+
+        public void Dispose()
+        {
+            InkLinkTests.CloseBalloons(app);
+        }
+
+        // Runs MainFrm.SetNoteList as on a new day's start (once the start's own run is over) and waits for it.
+        private void SetNoteList()
+        {
+            AppFixture.Wait(() => Settings.GetInstance().lastUpdateDay == DateTime.Now.ToString("yyyyMMdd"));
+            app.Ui(() =>
+            {
+                Settings.GetInstance().lastUpdateDay = "";
+                typeof(MainFrm).GetMethod("SetNoteList", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(app.Main, null);
+            });
+            AppFixture.Wait(() => Settings.GetInstance().lastUpdateDay == DateTime.Now.ToString("yyyyMMdd"));
+        }
+
+        private object Query(SQLiteConnection connection, string sql)
+        {
+            using (SQLiteCommand command = new SQLiteCommand(sql, connection))
+            {
+                return app.Ui(() => command.ExecuteScalar());
+            }
+        }
+
+        [Fact]
+        public void CatalogueIsDownloadedIntoDatanote()
+        {
+            SetNoteList();
+
+            Assert.Equal("Example Note", Query(app.Main.notesCommand.Connection, "SELECT title FROM nproj WHERE id = '3.27.1'"));
+            Assert.Equal("http://127.0.0.1:" + AppFixture.ServerPort + "/notebooks/3.27.1.zip", Query(app.Main.notesCommand.Connection, "SELECT zipimage FROM nproj WHERE id = '3.27.1'"));
+        }
+
+        [Fact]
+        public void ParseReadsTheExampleNproj()
+        {
+            string zip = Path.Combine(Path.GetDirectoryName(typeof(NotebookTests).Assembly.Location), "data", "notebooks", "3.27.1.zip");
+            MemoryStream text = new MemoryStream();
+            Ionic.Zip.ZipFile.Read(zip)["3_27_1.nproj"].Extract(text);
+
+            NProj231 nproj = new NProjParser().Parse(System.Text.Encoding.UTF8.GetString(text.ToArray())) as NProj231;
+
+            Book book = (Book)nproj.Book;
+            Assert.Equal(1, book.StartPage);
+            Assert.Equal("repeat=1", book.ExtraInfo);
+            Assert.Equal(2, nproj.Pages.Count);
+            Page page = (Page)nproj.Pages[1];
+            Assert.Equal(400f, page.X2 - page.X1 - page.MarginL - page.MarginR);
+            Symbol kakao = (Symbol)nproj.Symbols[0];
+            Assert.Equal("kakao", kakao.Param);
+            Assert.Equal(1, kakao.Page);
+            Assert.True(kakao.Contains(360, 40));
+            Assert.False(kakao.Contains(360, 80));
+        }
+
+        [Fact]
+        public void StrokeOverASymbolIsHandledAsSymbolAndNotStoredAsInk()
+        {
+            app.Ui(() => app.Main.GuestLogin());
+            SetNoteList();
+
+            // a tick on the 'kakao' symbol (330,20,70x40 points = dots x 6.72), then writing beside it
+            PeldevioPen pen = InkLinkTests.ConnectPen(app, "9C:7B:D2:00:10:01", "[{\"section\":3,\"owner\":27,\"note\":1,\"page\":1,\"dots\":["
+                + "{\"x\":50,\"y\":4,\"force\":300,\"time\":1000},{\"x\":52,\"y\":5,\"force\":300,\"time\":1300},{\"x\":54,\"y\":6,\"force\":300,\"time\":1600}]},"
+                + "{\"section\":3,\"owner\":27,\"note\":1,\"page\":1,\"dots\":["
+                + "{\"x\":10,\"y\":30,\"force\":300,\"time\":3000},{\"x\":20,\"y\":35,\"force\":300,\"time\":3300},{\"x\":30,\"y\":40,\"force\":300,\"time\":3800}]}]");
+            AppFixture.Wait(() => (long)Query(app.Main.command.Connection, "SELECT count(*) FROM strokes WHERE bookcode = '3.27.1.1' AND l = 10") == 1);
+            pen.Disconnect(true);
+
+            Assert.Equal(1L, Query(app.Main.command.Connection, "SELECT count(*) FROM strokes WHERE bookcode = '3.27.1.1'"));
+            string folder = Settings.GetInstance().saveLocation + "\\res\\3.27.1";
+            Assert.True(File.Exists(folder + "\\3_27_1.nproj"));
+            Assert.False(File.Exists(folder + ".zip"));
+        }
+
+        [Fact]
+        public void BrokenDatanoteIsMadeAgainWhileTheCatalogueServerIsDown()
+        {
+            string file = Settings.GetInstance().saveLocation + "\\datanote";
+            app.StopServer();
+            try
+            {
+                File.WriteAllText(file, "broken");
+                File.Delete(file + "-wal");
+                File.Delete(file + "-shm");
+                SetNoteList();
+
+                Assert.Equal(0L, Query(app.Main.notesCommand.Connection, "SELECT count(*) FROM nproj"));
+                Assert.StartsWith("SQLite format 3", File.ReadAllText(file));
+            }
+            finally
+            {
+                app.StartServer();
+            }
+        }
+    }
+}
