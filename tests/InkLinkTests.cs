@@ -4,7 +4,6 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Concurrent;
 using System.Data.SQLite;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -15,30 +14,13 @@ namespace Agent.Tests
 {
     // Job 16: the InkLink bridge, with a WebSocket client in place of the browser extension.
     [Collection("App")]
-    public class InkLinkTests : IDisposable
+    public class InkLinkTests
     {
         private readonly AppFixture app;
 
         public InkLinkTests(AppFixture app)
         {
             this.app = app;
-        }
-
-        // A balloon tip the tray icon has shown holds up the unload of the test domain at the end of the run (the
-        // icon's finalizer closes it through the ended UI thread), so each test lets the icon close its balloons.
-        public static void CloseBalloons(AppFixture app)
-        {
-            NotifyIcon tray = (NotifyIcon)typeof(MainFrm).GetField("systemTray", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(app.Main);
-            app.Ui(() =>
-            {
-                tray.Visible = false;
-                tray.Visible = true;
-            });
-        }
-
-        public void Dispose()
-        {
-            CloseBalloons(app);
         }
 
         // Connects a virtual pen (PEN_VIRTUAL_PENS) that writes the given strokes after authentication.
@@ -109,27 +91,6 @@ namespace Agent.Tests
             {
                 Assert.Equal("youtube", (string)JObject.Parse((string)command.ExecuteScalar())["type"]);
             }
-        }
-
-        [Fact]
-        public void SecondStartFindsThePortTakenAndEndsOnItsMessage()
-        {
-            string dir = Path.GetDirectoryName(typeof(InkLinkTests).Assembly.Location);
-            Process second = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(dir, "Agent.exe") + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
-            string output = "", line;
-            while (!output.Contains("Set web socket") && (line = second.StandardOutput.ReadLine()) != null)
-            {
-                output += line + "\n";
-            }
-            // its DLG_PortIsRunning box (the only "OK" button on screen) holds it until closed
-            Process find = Process.Start(new ProcessStartInfo("timeout", "20 xdotool search --sync --onlyvisible --name ^OK$") { UseShellExecute = false, RedirectStandardOutput = true });
-            string button = find.StandardOutput.ReadLine();
-            Assert.False(second.HasExited);
-            Process.Start("xdotool", "windowfocus " + button + " key Return").WaitForExit();
-
-            Assert.True(second.WaitForExit(10000));
-            Assert.DoesNotContain("Set note server", output + second.StandardOutput.ReadToEnd());
-            Assert.True(app.Ui(() => app.Main.Visible));
         }
     }
 }

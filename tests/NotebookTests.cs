@@ -10,18 +10,13 @@ namespace Agent.Tests
 {
     // Job 15: the notebook catalogue (datanote), notebook resources (.nproj) and symbols on paper.
     [Collection("App")]
-    public class NotebookTests : IDisposable
+    public class NotebookTests
     {
         private readonly AppFixture app;
 
         public NotebookTests(AppFixture app)
         {
             this.app = app;
-        }
-
-        public void Dispose()
-        {
-            InkLinkTests.CloseBalloons(app);
         }
 
         // Runs MainFrm.SetNoteList as on a new day's start (once the start's own run is over) and waits for it.
