@@ -794,10 +794,10 @@ namespace Agent
             insertCommand.Parameters.AddWithValue("@dot", null);
             insertCommand.Parameters.AddWithValue("@downtime", "");
             insertCommand.Parameters.AddWithValue("@uptime", "");
-            insertCommand.Parameters.AddWithValue("@l", 0);
-            insertCommand.Parameters.AddWithValue("@t", 0);
-            insertCommand.Parameters.AddWithValue("@r", 0);
-            insertCommand.Parameters.AddWithValue("@b", 0);
+            insertCommand.Parameters.AddWithValue("@l", 0f);
+            insertCommand.Parameters.AddWithValue("@t", 0f);
+            insertCommand.Parameters.AddWithValue("@r", 0f);
+            insertCommand.Parameters.AddWithValue("@b", 0f);
             insertCommand.Parameters.AddWithValue("@datapointer", 0);
             insertCommand.Prepare();
 
@@ -811,10 +811,10 @@ namespace Agent
             updateCommand.Parameters.AddWithValue("@dotcount", 0);
             updateCommand.Parameters.AddWithValue("@dot", null);
             updateCommand.Parameters.AddWithValue("@uptime", "");
-            updateCommand.Parameters.AddWithValue("@l", 0);
-            updateCommand.Parameters.AddWithValue("@t", 0);
-            updateCommand.Parameters.AddWithValue("@r", 0);
-            updateCommand.Parameters.AddWithValue("@b", 0);
+            updateCommand.Parameters.AddWithValue("@l", 0f);
+            updateCommand.Parameters.AddWithValue("@t", 0f);
+            updateCommand.Parameters.AddWithValue("@r", 0f);
+            updateCommand.Parameters.AddWithValue("@b", 0f);
             updateCommand.Parameters.AddWithValue("@datapointer", 0);
             updateCommand.Parameters.AddWithValue("@id", 0);
             updateCommand.Prepare();

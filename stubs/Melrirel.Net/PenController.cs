@@ -13,6 +13,7 @@ namespace Melrirel.Net
     {
         // Wrong passwords after which a real pen resets itself.
         private const int RESET_COUNT = 10;
+        private const int ANSWER_DELAY = 100;
 
         private readonly object eventLock = new object();
         private Task lastEvent = Task.FromResult(0);
@@ -48,7 +49,9 @@ namespace Melrirel.Net
             retryCount = 0;
             Protocol = Protocols.V2;
             var args = new ConnectedEventArgs { MacAddress = pen.mac.Replace(":", ""), SubName = pen.subName, FirmwareVersion = pen.firmwareVersion, MaxForce = pen.maxForce };
-            Raise(() => Connected?.Invoke(client, args));
+            // As from the device, the answer comes about one Bluetooth round trip after the link is
+            // up, when Connect has returned.
+            Raise(() => { Thread.Sleep(ANSWER_DELAY); Connected?.Invoke(client, args); });
             if (pen.password == "")
             {
                 Authenticate(pen);

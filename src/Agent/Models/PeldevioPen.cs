@@ -326,11 +326,12 @@ namespace Agent.Models
                 case DotTypes.PEN_UP:
                     Console.WriteLine("Controller: " + args.Dot.ToString());
                     // A stroke that WriteNoteInfo and CheckSymbol both accept is taken as a
-                    // symbol. That branch neither clears the stroke nor resets isOnStroke, so the
-                    // next PEN_DOWN finds leftover dots and inserts them.
+                    // symbol. It is cleared without being stored, so it leaves no ink.
                     if (MainFrm.GetInstance().WriteNoteInfo(noteSimpleInfo) && MainFrm.GetInstance().CheckSymbol(stroke))
                     {
                         Console.WriteLine("SYMBOL");
+                        stroke.Clear();
+                        isOnStroke = false;
                     }
                     else
                     {
@@ -443,12 +444,13 @@ namespace Agent.Models
                             command.Parameters.Clear();
                             // An empty profile value, which ReadProfileValue also returns on any
                             // failure, makes the pen name fall back to the sub-name, and that name
-                            // is written to the pen.
+                            // is written to the pen. ChangePenName writes only a name that differs
+                            // from profileName and clears isInitialSetName, so both are set after it.
                             if (profileName == "") // 기본 프로파일의 프로파일네임이 비어 있을 때
                             {
+                                ChangePenName(subName);
                                 isInitialSetName = true;
                                 profileName = subName;
-                                ChangePenName(subName);
                             }
                             // The database is updated only when the pen's name differs from the
                             // stored one. This also covers a MAC that has no row, where dbpen is

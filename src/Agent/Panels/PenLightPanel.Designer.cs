@@ -64,7 +64,7 @@ namespace Agent.Panels
             // PenLightPanel
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(7F, 12F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Inherit;
             this.Controls.Add(this.btnConnect);
             this.Controls.Add(this.btnDelete);
             this.Controls.Add(this.labelMacAddress);

@@ -216,11 +216,11 @@ namespace Agent.Panels
 
             imgBatteryLevel.Location = new Point(panelBattery.Size.Width - 20 - 60, imgBatteryLevel.Location.Y);
 
-            // Shows used space, not free space: the +0.5 is added to the free share before it is
-            // subtracted from 100. For example, 370 free of 1000 gives 37.5, then 62.5, and the
-            // label shows 62. A memoryTotal of zero gives a float NaN or infinity here rather than
-            // an exception.
-            float free = ((float)data.memoryFree / (float)data.memoryTotal) * 100.0f + 0.5f;
+            // Shows used space, not free space: 0.5 is taken from the free share before it is
+            // subtracted from 100, so the used share rounds to the nearest percent. For example,
+            // 370 free of 1000 gives 36.5, then 63.5, and the label shows 63. A memoryTotal of
+            // zero gives a float NaN or infinity here rather than an exception.
+            float free = ((float)data.memoryFree / (float)data.memoryTotal) * 100.0f - 0.5f;
             free = 100.0f - free;
             labelFreeSpace.Text = String.Format("{0} / 100 %", ((int)free));
             labelFreePercent.Text = String.Format("{0} %", ((int)free));
