@@ -6,6 +6,8 @@ dotnet build tests/Tests.csproj -nologo -v q
 OUT=tests/bin/Debug/net48
 cp ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.* "$OUT"/
 export HOME="$(mktemp -d)"
+# no sound card here: ALSA plays into nothing, so Mono's SoundPlayer returns
+echo 'pcm.!default { type null }' > "$HOME/.asoundrc"
 export MONO_IOMAP=all MONO_REGISTRY_PATH="$HOME/registry" PEN_VIRTUAL_PENS="$(mktemp -d)/pens.json"
 cd "$OUT"
 rm -f results.xml

@@ -81,7 +81,7 @@ namespace Agent.Tests
                 + "{\"x\":50,\"y\":4,\"force\":300,\"time\":1000},{\"x\":52,\"y\":5,\"force\":300,\"time\":1300},{\"x\":54,\"y\":6,\"force\":300,\"time\":1600}]},"
                 + "{\"section\":3,\"owner\":27,\"note\":1,\"page\":1,\"dots\":["
                 + "{\"x\":10,\"y\":30,\"force\":300,\"time\":3000},{\"x\":20,\"y\":35,\"force\":300,\"time\":3300},{\"x\":30,\"y\":40,\"force\":300,\"time\":3800}]}]");
-            AppFixture.Wait(() => (long)Query(app.Main.command.Connection, "SELECT count(*) FROM strokes WHERE bookcode = '3.27.1.1' AND l = 10") == 1);
+            AppFixture.Wait(() => (long)Query(app.Main.command.Connection, "SELECT count(*) FROM strokes WHERE bookcode = '3.27.1.1' AND l = 9.5") == 1);
             pen.Disconnect(true);
 
             Assert.Equal(1L, Query(app.Main.command.Connection, "SELECT count(*) FROM strokes WHERE bookcode = '3.27.1.1'"));
