@@ -1,7 +1,10 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Resources;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -75,10 +78,30 @@ namespace Agent.Tests
                 .Select(f => { string text = string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)); f.DialogResult = result; return text; }).ToArray());
         }
 
+        public const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+        public static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, Any).GetValue(owner);
+        }
+
+        // What a mouse click on the control raises.
+        public static void Click(Control control)
+        {
+            typeof(Control).GetMethod("OnClick", Any).Invoke(control, new object[] { EventArgs.Empty });
+        }
+
+        // A string of the program's table (Agent.Str) in the given language, else in the program's current one.
+        public static string Str(string name, string culture = null)
+        {
+            culture = culture ?? (Settings.GetInstance().language == Settings.SETTING_LANGUAGE.english ? "en-US" : "ko-KR");
+            return new ResourceManager("Agent.Str", typeof(MainFrm).Assembly).GetString(name, CultureInfo.GetCultureInfo(culture));
+        }
+
         public void Dispose()
         {
             // Mono's tray icon fails in the runner's shutdown while it is shown, as when the program exits
-            Ui(() => ((NotifyIcon)typeof(MainFrm).GetField("systemTray", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Main)).Visible = false);
+            Ui(() => ((NotifyIcon)typeof(MainFrm).GetField("systemTray", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Main)).Visible = false);
             StopServer();
         }
     }

@@ -16,6 +16,7 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Xunit;
+using static Agent.Tests.AppFixture;
 
 namespace Agent.Tests
 {
@@ -23,7 +24,6 @@ namespace Agent.Tests
     [Collection("App")]
     public class AppJobsTests
     {
-        private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
         private static readonly string Dir = Path.GetDirectoryName(typeof(AppJobsTests).Assembly.Location);
         private static readonly string SettingsFile = Path.Combine(Dir, "settings");
         private readonly AppFixture app;
@@ -284,21 +284,6 @@ namespace Agent.Tests
         }
 
         // --- helpers ---
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, Any).GetValue(owner);
-        }
-
-        private static void Click(Control control)
-        {
-            typeof(Control).GetMethod("OnClick", Any).Invoke(control, new object[] { EventArgs.Empty });
-        }
-
-        private static string Str(string name, string culture)
-        {
-            return new ResourceManager("Agent.Str", typeof(MainFrm).Assembly).GetString(name, CultureInfo.GetCultureInfo(culture));
-        }
 
         private void ShowSettings()
         {

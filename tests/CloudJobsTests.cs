@@ -16,6 +16,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
+using static Agent.Tests.AppFixture;
 
 namespace Agent.Tests
 {
@@ -230,12 +231,6 @@ namespace Agent.Tests
                 client.Headers[HttpRequestHeader.ContentType] = "application/json";
                 return JObject.Parse(body == null ? client.DownloadString(Server + path) : client.UploadString(Server + path, method, body));
             }
-        }
-
-        // A string of the program's table in the UI thread's language.
-        private string Str(string name)
-        {
-            return app.Ui(() => new ResourceManager("Agent.Str", typeof(MainFrm).Assembly).GetString(name));
         }
 
         private static string[] Texts(Control control)

@@ -9,6 +9,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
+using static Agent.Tests.AppFixture;
 
 namespace Agent.Tests
 {

@@ -5,6 +5,7 @@ using System.Data.SQLite;
 using System.IO;
 using System.Reflection;
 using Xunit;
+using static Agent.Tests.AppFixture;
 
 namespace Agent.Tests
 {

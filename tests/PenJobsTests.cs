@@ -15,6 +15,7 @@ using System.Reflection;
 using System.Resources;
 using System.Windows.Forms;
 using Xunit;
+using static Agent.Tests.AppFixture;
 
 namespace Agent.Tests
 {
@@ -23,7 +24,6 @@ namespace Agent.Tests
     [Collection("App")]
     public class PenJobsTests : IDisposable
     {
-        private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
         private readonly AppFixture app;
         private readonly List<string> macs = new List<string>();
 
@@ -40,14 +40,14 @@ namespace Agent.Tests
             Register("9C:7B:D2:00:01:01");
             macs.Add("9C:7B:D2:00:01:02");
 
-            app.Ui(() => Click(Get<Control>(RightPenPanel.GetInstance(), "btnScan")));
+            app.Ui(() => Click(Field<Control>(RightPenPanel.GetInstance(), "btnScan")));
             DlgScan dlg = WaitForm<DlgScan>();
-            Func<ScannedPenPanel[]> rows = () => app.Ui(() => Get<Panel>(dlg, "panelScanList").Controls.OfType<ScannedPenPanel>().ToArray());
+            Func<ScannedPenPanel[]> rows = () => app.Ui(() => Field<Panel>(dlg, "panelScanList").Controls.OfType<ScannedPenPanel>().ToArray());
             AppFixture.Wait(() => rows().Length > 0);
             System.Threading.Thread.Sleep(500);
             Assert.Equal(new[] { "9C:7B:D2:00:01:02" }, rows().Select(r => r.data.mac));
-            Assert.False(app.Ui(() => Get<Panel>(dlg, "panelScanList").Bounds.IntersectsWith(Get<Control>(dlg, "btnOK").Bounds)));
-            app.Ui(() => { Click(rows()[0]); Click(Get<Control>(dlg, "btnOK")); });
+            Assert.False(app.Ui(() => Field<Panel>(dlg, "panelScanList").Bounds.IntersectsWith(Field<Control>(dlg, "btnOK").Bounds)));
+            app.Ui(() => { Click(rows()[0]); Click(Field<Control>(dlg, "btnOK")); });
 
             AppFixture.Wait(() => app.Ui(() => app.Main.penList.Any(p => p.mac == "9C:7B:D2:00:01:02" && p.isConnected)));
             AppFixture.Wait(() => "Found pen".Equals(Scalar("SELECT profilename FROM pens WHERE mac = @p", "9C:7B:D2:00:01:02")));
@@ -60,7 +60,7 @@ namespace Agent.Tests
             const string mac = "9C:7B:D2:00:02:01";
             WritePens(Pen(mac, battery: 64, penName: "Studio pen"));
             PeldevioPen pen = Register(mac, "old name");
-            Assert.True(app.Ui(() => Get<Control>(Row(mac), "btnConnect").Right <= Row(mac).Parent.ClientSize.Width));
+            Assert.True(app.Ui(() => Field<Control>(Row(mac), "btnConnect").Right <= Row(mac).Parent.ClientSize.Width));
 
             Connect(mac);
 
@@ -93,8 +93,8 @@ namespace Agent.Tests
 
             Connect(mac);
             DlgPassword dlg = EnterPassword("0000");
-            AppFixture.Wait(() => app.Ui(() => Get<Label>(dlg, "labelErrorMsg").Visible && Get<Label>(dlg, "labelErrorMsg").Text == Str("DLG_PasswordErrorFormat").Replace('#', '1')));
-            app.Ui(() => Click(Get<Control>(dlg, "btnClose")));
+            AppFixture.Wait(() => app.Ui(() => Field<Label>(dlg, "labelErrorMsg").Visible && Field<Label>(dlg, "labelErrorMsg").Text == Str("DLG_PasswordErrorFormat").Replace('#', '1')));
+            app.Ui(() => Click(Field<Control>(dlg, "btnClose")));
             AppFixture.Wait(() => pen.state == PeldevioPen.STATE.WAITING && app.Ui(() => !Application.OpenForms.OfType<DlgPassword>().Any()));
             Assert.False(pen.isConnected);
 
@@ -187,32 +187,32 @@ namespace Agent.Tests
             AppFixture.Wait(() => pen.isConnected && pen.profileName == "Desk pen" && pen.battery == 80);
             RightPenDetailPanel detail = RightPenDetailPanel.GetInstance();
 
-            app.Ui(() => Click(All(RightPenPanel.GetInstance()).OfType<PenSimplePanel>().Single(p => Get<PeldevioPen>(p, "data") == pen)));
+            app.Ui(() => Click(All(RightPenPanel.GetInstance()).OfType<PenSimplePanel>().Single(p => Field<PeldevioPen>(p, "data") == pen)));
             app.Ui(() =>
             {
                 Assert.Equal(RightPanel.STATE.PEN, RightPanel.GetInstance().GetState());
-                Assert.Equal("80 %", Get<Label>(detail, "labelBatteryPercent").Text);
-                Assert.Same(app.Main.ic_battery_b[2], Get<PictureBox>(detail, "imgBatteryLevel").Image);
-                Assert.Equal("20 / 100 %", Get<Label>(detail, "labelFreeSpace").Text);
-                Assert.Same(app.Main.ic_graph[2], Get<PictureBox>(detail, "imgFreeStorage").Image);
-                Assert.Equal("v 1.10", Get<Label>(detail, "labelFirmVersion").Text);
+                Assert.Equal("80 %", Field<Label>(detail, "labelBatteryPercent").Text);
+                Assert.Same(app.Main.ic_battery_b[2], Field<PictureBox>(detail, "imgBatteryLevel").Image);
+                Assert.Equal("20 / 100 %", Field<Label>(detail, "labelFreeSpace").Text);
+                Assert.Same(app.Main.ic_graph[2], Field<PictureBox>(detail, "imgFreeStorage").Image);
+                Assert.Equal("v 1.10", Field<Label>(detail, "labelFirmVersion").Text);
             });
 
-            app.Main.BeginInvoke((MethodInvoker)(() => Click(Get<Control>(detail, "btnNewName"))));
+            app.Main.BeginInvoke((MethodInvoker)(() => Click(Field<Control>(detail, "btnNewName"))));
             DlgNewName name = WaitForm<DlgNewName>();
-            app.Ui(() => { Get<Control>(name, "tbNewName").Text = "Travel pen"; Click(Get<Control>(name, "btnOK")); });
+            app.Ui(() => { Field<Control>(name, "tbNewName").Text = "Travel pen"; Click(Field<Control>(name, "btnOK")); });
             AppFixture.Wait(() => "Travel pen".Equals(Scalar("SELECT profilename FROM pens WHERE mac = @p", mac)) && LeftTiles().Contains("Travel pen ( 80% )"));
             Assert.Equal("Travel pen", (string)PenFile(mac)["profiles"][0]["values"]["penname"]);
 
-            app.Main.BeginInvoke((MethodInvoker)(() => Click(Get<Control>(detail, "btnNewPassword"))));
+            app.Main.BeginInvoke((MethodInvoker)(() => Click(Field<Control>(detail, "btnNewPassword"))));
             DlgPassword dlg = WaitForm<DlgPassword>();
             foreach (string digits in new[] { "5678", "5678" })
             {
-                app.Ui(() => { Get<Control>(dlg, "tbPassword").Text = digits; Click(Get<Control>(dlg, "btnOK")); });
+                app.Ui(() => { Field<Control>(dlg, "tbPassword").Text = digits; Click(Field<Control>(dlg, "btnOK")); });
             }
             AppFixture.Wait(() => app.CloseDialogs().Length > 0);
             Assert.Equal("5678", (string)PenFile(mac)["password"]);
-            Assert.Equal("●●●●", app.Ui(() => Get<Control>(detail, "tbNewPassword").Text));
+            Assert.Equal("●●●●", app.Ui(() => Field<Control>(detail, "tbNewPassword").Text));
         }
 
         [Fact]
@@ -253,15 +253,15 @@ namespace Agent.Tests
             PeldevioPen pen = Register(mac);
             Connect(mac);
             AppFixture.Wait(() => 1L.Equals(Scalar("SELECT count(*) FROM strokes WHERE penid = @p", mac)));
-            app.Ui(() => Click(All(RightPenPanel.GetInstance()).OfType<PenSimplePanel>().Single(p => Get<PeldevioPen>(p, "data") == pen)));
+            app.Ui(() => Click(All(RightPenPanel.GetInstance()).OfType<PenSimplePanel>().Single(p => Field<PeldevioPen>(p, "data") == pen)));
 
-            app.Main.BeginInvoke((MethodInvoker)(() => Click(Get<Control>(RightPenDetailPanel.GetInstance(), "btnDisconnect"))));
+            app.Main.BeginInvoke((MethodInvoker)(() => Click(Field<Control>(RightPenDetailPanel.GetInstance(), "btnDisconnect"))));
             AppFixture.Wait(() => app.CloseDialogs(DialogResult.Yes).Length > 0);
             AppFixture.Wait(() => pen.state == PeldevioPen.STATE.WAITING && app.Ui(() => Row(mac) != null));
             Assert.False(pen.isConnected);
             Assert.Equal(RightPanel.STATE.PEN_ALL, app.Ui(() => RightPanel.GetInstance().GetState()));
 
-            app.Main.BeginInvoke((MethodInvoker)(() => Click(Get<Control>(Row(mac), "btnDelete"))));
+            app.Main.BeginInvoke((MethodInvoker)(() => Click(Field<Control>(Row(mac), "btnDelete"))));
             AppFixture.Wait(() => app.CloseDialogs(DialogResult.Yes).Length > 0);
             AppFixture.Wait(() => 0L.Equals(Scalar("SELECT count(*) FROM pens WHERE mac = @p", mac)));
             Assert.Null(app.Ui(() => Row(mac)));
@@ -333,13 +333,13 @@ namespace Agent.Tests
 
         private void Connect(string mac)
         {
-            app.Ui(() => Click(Get<Control>(Row(mac), "btnConnect")));
+            app.Ui(() => Click(Field<Control>(Row(mac), "btnConnect")));
         }
 
         private DlgPassword EnterPassword(string digits)
         {
             DlgPassword dlg = WaitForm<DlgPassword>();
-            app.Ui(() => { Get<Control>(dlg, "tbPassword").Text = digits; Click(Get<Control>(dlg, "btnOK")); });
+            app.Ui(() => { Field<Control>(dlg, "tbPassword").Text = digits; Click(Field<Control>(dlg, "btnOK")); });
             return dlg;
         }
 
@@ -383,12 +383,6 @@ namespace Agent.Tests
             });
         }
 
-        // The program's string in its current language.
-        private static string Str(string name)
-        {
-            return new ResourceManager("Agent.Str", typeof(MainFrm).Assembly).GetString(name, CultureInfo.GetCultureInfo(Settings.GetInstance().language == Settings.SETTING_LANGUAGE.english ? "en-US" : "ko-KR"));
-        }
-
         // A silent 8 kHz 16-bit mono WAV file.
         private static byte[] Wav(int seconds)
         {
@@ -403,17 +397,6 @@ namespace Agent.Tests
         private static IEnumerable<Control> All(Control control)
         {
             return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
-        }
-
-        private static T Get<T>(object owner, string field)
-        {
-            return (T)owner.GetType().GetField(field, Any).GetValue(owner);
-        }
-
-        // What a mouse click on the control raises.
-        private static void Click(Control control)
-        {
-            typeof(Control).GetMethod("OnClick", Any).Invoke(control, new object[] { EventArgs.Empty });
         }
     }
 }

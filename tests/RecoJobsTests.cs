@@ -10,6 +10,7 @@ using System.Reflection;
 using System.Resources;
 using System.Windows.Forms;
 using Xunit;
+using static Agent.Tests.AppFixture;
 
 namespace Agent.Tests
 {
@@ -81,12 +82,6 @@ namespace Agent.Tests
             return (long)(DateTime.ParseExact(recName, "yyMMdd_HHmmss_fff", null) - new DateTime(1970, 1, 1)).TotalMilliseconds;
         }
 
-        // A string of the program's string table (Agent.Str) in the language its UI thread uses.
-        private string Text(string name)
-        {
-            return app.Ui(() => new ResourceManager("Agent.Str", typeof(MainFrm).Assembly).GetString(name));
-        }
-
         private static void Seal(byte[] buffer, int start, int len)
         {
             buffer[start + len] = (byte)buffer.Skip(start).Take(len).Sum(b => b);
@@ -141,7 +136,7 @@ namespace Agent.Tests
             app.Ui(() => app.Main.GuestLogin());
             Assert.False(app.Ui(() => app.Main.CheckR100()));
             app.Ui(() => app.Main.SetState((int)MainFrm.MENU.BTN_R100));
-            Assert.True(app.Ui(() => RightR100Panel.GetInstance().Controls.Cast<Control>().Single(c => c.Text == Text("RECO_labelNoDevice")).Visible && !Find("btnFormat").Visible));
+            Assert.True(app.Ui(() => RightR100Panel.GetInstance().Controls.Cast<Control>().Single(c => c.Text == Str("RECO_labelNoDevice")).Visible && !Find("btnFormat").Visible));
 
             R100 device = MakeDevice("200102_030405_000");
             Connect(device);
@@ -150,7 +145,7 @@ namespace Agent.Tests
             Assert.True(app.Ui(() => Find("panelSpace").Visible && Find("btnFormat").Visible && Find("btnDisconnect").Visible && Find("btnDataTransfer").Visible));
 
             app.Main.BeginInvoke(new Action(() => RightR100Panel.GetInstance().InitializeData()));
-            Assert.Equal(Text("DLG_RecoFormat"), WaitBox());
+            Assert.Equal(Str("DLG_RecoFormat"), WaitBox());
             app.CloseDialogs(DialogResult.Yes);
             AppFixture.Wait(() => !Directory.EnumerateFiles(device.drive + ":/PEN_DATA").Any() && !Directory.EnumerateFiles(device.drive + ":/REC").Any());
             Assert.True(File.Exists(device.drive + ":/SYSTEM/ver.txt"));
@@ -160,7 +155,7 @@ namespace Agent.Tests
             app.Ui(() => ((Button)Find("btnDisconnect")).PerformClick());
             Settings.GetInstance().isMinimizeNoti = false;
             Assert.False(Settings.GetInstance().isR100Connected);
-            Assert.True(app.Ui(() => RightR100Panel.GetInstance().Controls.Cast<Control>().Single(c => c.Text == Text("RECO_labelNoDevice")).Visible));
+            Assert.True(app.Ui(() => RightR100Panel.GetInstance().Controls.Cast<Control>().Single(c => c.Text == Str("RECO_labelNoDevice")).Visible));
         }
 
         [Fact]
@@ -196,7 +191,7 @@ namespace Agent.Tests
             Connect(device);
 
             StartTransfer(device);
-            Assert.Equal(Text("DLG_ErrorMsg").Replace("#", "201"), WaitBox());
+            Assert.Equal(Str("DLG_ErrorMsg").Replace("#", "201"), WaitBox());
             app.CloseDialogs();
             AppFixture.Wait(() => app.Ui(() => !Application.OpenForms.OfType<DlgR100DataTransfer>().Any()));
 
