@@ -449,7 +449,6 @@ namespace Agent
             sizeLeftPanel = new Size(300, this.Size.Height);
             sizeTopPanel = new Size(this.Size.Width - sizeLeftPanel.Width, 95);
             sizeRightPanel = new Size(this.Size.Width - sizeLeftPanel.Width, this.Size.Height - sizeTopPanel.Height);
-            viewPanel.Location = new Point(sizeLeftPanel.Width, sizeTopPanel.Height);
 
             //button position
             btnClose.Location = new Point(sizeTopPanel.Width - btnClose.Size.Width - 10, 10);
