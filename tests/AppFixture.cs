@@ -75,7 +75,14 @@ namespace Agent.Tests
         public string[] CloseDialogs(DialogResult result = DialogResult.OK)
         {
             return Ui(() => Application.OpenForms.Cast<Form>().Where(f => f != Main && f.Modal).ToArray()
-                .Select(f => { string text = string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)); f.DialogResult = result; return text; }).ToArray());
+                .Select(f => { string text = MessageText(f); f.DialogResult = result; return text; }).ToArray());
+        }
+
+        // Mono's MessageBox draws its text and keeps it only in a private field of its form; other forms give their title.
+        public static string MessageText(Form form)
+        {
+            FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+            return text == null ? form.Text : (string)text.GetValue(form);
         }
 
         public const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;

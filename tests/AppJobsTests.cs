@@ -315,7 +315,7 @@ namespace Agent.Tests
             return app.Ui(() =>
             {
                 box.DialogResult = DialogResult.OK;
-                return (string)box.GetType().GetField("msgbox_text", Any).GetValue(box);
+                return MessageText(box);
             });
         }
 

@@ -6,7 +6,6 @@ using System;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Resources;
 using System.Windows.Forms;
 using Xunit;
@@ -112,13 +111,12 @@ namespace Agent.Tests
             return app.Ui(() => Application.OpenForms.OfType<DlgR100DataTransfer>().First());
         }
 
-        // Waits for a message box over the program and returns its text. Mono's MessageBox draws its text
-        // and keeps it only in a private field of its form: reflection is the only way to read it.
+        // Waits for a message box over the program and returns its text.
         private string WaitBox()
         {
             Func<Form[]> boxes = () => Application.OpenForms.Cast<Form>().Where(f => f.Modal && !(f is DlgR100DataTransfer)).ToArray();
             AppFixture.Wait(() => app.Ui(() => boxes().Any()));
-            return app.Ui(() => string.Join(" ", boxes().Select(f => f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f))));
+            return app.Ui(() => string.Join(" ", boxes().Select(MessageText)));
         }
 
         private object Scalar(string sql, long downtime)
