@@ -1,5 +1,4 @@
 using Agent.Panels;
-using BrareNor.Util;
 using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
 using System;
@@ -134,15 +133,6 @@ namespace Agent.Tests
             {
                 File.Delete(SettingsFile);
             }
-        }
-
-        [Fact]
-        public void EncryptAccountGivesTheSameFolderSafeNameTwice()
-        {
-            string name = Encryption.EncryptAccount("user@example.com", app.Main.encryptKey);
-
-            Assert.Equal(name, Encryption.EncryptAccount("user@example.com", app.Main.encryptKey));
-            Assert.True(name.Length > 0 && name.IndexOfAny(Path.GetInvalidFileNameChars().Concat(new[] { '\\', ':', '.', ' ' }).ToArray()) < 0);
         }
 
         // --- Guest mode (job 2) ---

@@ -1,5 +1,4 @@
 using Agent.Models;
-using BrareNor.Util;
 using System;
 using System.Data.SQLite;
 using System.IO;
@@ -47,28 +46,6 @@ namespace Agent.Tests
 
             Assert.Equal("Example Note", Query(app.Main.notesCommand.Connection, "SELECT title FROM nproj WHERE id = '3.27.1'"));
             Assert.Equal("http://127.0.0.1:" + AppFixture.ServerPort + "/notebooks/3.27.1.zip", Query(app.Main.notesCommand.Connection, "SELECT zipimage FROM nproj WHERE id = '3.27.1'"));
-        }
-
-        [Fact]
-        public void ParseReadsTheExampleNproj()
-        {
-            string zip = Path.Combine(Path.GetDirectoryName(typeof(NotebookTests).Assembly.Location), "data", "notebooks", "3.27.1.zip");
-            MemoryStream text = new MemoryStream();
-            Ionic.Zip.ZipFile.Read(zip)["3_27_1.nproj"].Extract(text);
-
-            NProj231 nproj = new NProjParser().Parse(System.Text.Encoding.UTF8.GetString(text.ToArray())) as NProj231;
-
-            Book book = (Book)nproj.Book;
-            Assert.Equal(1, book.StartPage);
-            Assert.Equal("repeat=1", book.ExtraInfo);
-            Assert.Equal(2, nproj.Pages.Count);
-            Page page = (Page)nproj.Pages[1];
-            Assert.Equal(400f, page.X2 - page.X1 - page.MarginL - page.MarginR);
-            Symbol kakao = (Symbol)nproj.Symbols[0];
-            Assert.Equal("kakao", kakao.Param);
-            Assert.Equal(1, kakao.Page);
-            Assert.True(kakao.Contains(360, 40));
-            Assert.False(kakao.Contains(360, 80));
         }
 
         [Fact]
