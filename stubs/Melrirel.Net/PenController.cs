@@ -75,6 +75,8 @@ namespace Melrirel.Net
             {
                 return;
             }
+            // The pen answers one Bluetooth round trip after the password is sent.
+            Raise(() => Thread.Sleep(ANSWER_DELAY));
             if (password == pen.password)
             {
                 Authenticate(pen);
