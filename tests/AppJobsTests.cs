@@ -50,6 +50,9 @@ namespace Agent.Tests
                 // the update host cannot be reached: no update, and the start goes on
                 Assert.False((bool)typeof(MainFrm).GetMethod("UpdateCheck", Any).Invoke(app.Main, null));
             });
+            // the server's three-part version against the program's four-part one
+            MethodInfo version = typeof(LiveUpdater).GetMethod("getVersionAsLong", Any);
+            Assert.True((long)version.Invoke(new LiveUpdater(), new object[] { "1.2.4" }) > (long)version.Invoke(new LiveUpdater(), new object[] { "1.2.3.9" }));
         }
 
         [Fact]

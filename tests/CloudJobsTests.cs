@@ -143,6 +143,43 @@ namespace Agent.Tests
         }
 
         [Fact]
+        public void SignInWhoseHandleCannotBeMadeGoesBackToTheLoginPanel()
+        {
+            app.StopServer();
+            try
+            {
+                IAsyncResult login = app.Main.BeginInvoke((MethodInvoker)(() => app.Main.Login(new Session { email = "nohandle@example.com", access_token = "a", refresh_token = "r" })));
+                Assert.True(login.AsyncWaitHandle.WaitOne(10000), "the login retries for ever");
+            }
+            finally
+            {
+                app.StartServer();
+                Settings.GetInstance().accountList.RemoveAll(s => s.email == "nohandle@example.com");
+            }
+            Assert.True(app.Ui(() => LoginPanel.GetInstance().Visible));
+            Assert.True(Settings.GetInstance().isGuest);
+        }
+
+        [Fact]
+        public void SyncBeforeTheCatalogueIsLoadedUploadsTheStrokes()
+        {
+            SignIn("early@example.com", false);
+            app.Ui(() => app.Main.InsertStroke("9c:7b:d2:00:00:01", NewStroke(11000)));
+            app.Main.isSetAllNote = false;
+            try
+            {
+                app.Main.DataSync(true);
+            }
+            finally
+            {
+                app.Main.isSetAllNote = true;
+            }
+            Assert.Equal(0, Settings.GetInstance().syncState);
+            Assert.Equal("1", Scalar("SELECT datapointer FROM strokes WHERE downtime = '11000'"));
+            SignOut();
+        }
+
+        [Fact]
         public void AutoSyncTimerTickSyncs()
         {
             SignIn("timer@example.com", false);

@@ -1,6 +1,7 @@
 using Agent.Models;
 using System;
 using System.Data.SQLite;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
 using Xunit;
@@ -66,6 +67,36 @@ namespace Agent.Tests
             string folder = Settings.GetInstance().saveLocation + "\\res\\3.27.1";
             Assert.True(File.Exists(folder + "\\3_27_1.nproj"));
             Assert.False(File.Exists(folder + ".zip"));
+        }
+
+        [Fact]
+        public void SymbolPageExportDrawsStrokesOfOneAndTwoDots()
+        {
+            using (SQLiteConnection connection = new SQLiteConnection("Data Source=:memory:"))
+            {
+                connection.Open();
+                SQLiteCommand command = new SQLiteCommand("CREATE TABLE strokes (dotcount INTEGER, dot BLOB)", connection);
+                command.ExecuteNonQuery();
+                command.CommandText = "INSERT INTO strokes VALUES (@count, @dot)";
+                foreach (float[] xs in new[] { new float[] { 10 }, new float[] { 20, 22 } })
+                {
+                    Stroke stroke = new Stroke();
+                    foreach (float x in xs)
+                    {
+                        stroke.dots.Add(new CDot(x, x));
+                    }
+                    command.Parameters.AddWithValue("@count", xs.Length);
+                    command.Parameters.AddWithValue("@dot", stroke.GetDotBlob());
+                    command.ExecuteNonQuery();
+                    command.Parameters.Clear();
+                }
+                command.CommandText = "SELECT dotcount, dot FROM strokes";
+                object rdr = command.ExecuteReader();
+                // a dot is 2.293057 * 72 * 56 / 600 = 15.41 points on the page
+                Bitmap image = (Bitmap)typeof(MainFrm).Assembly.GetType("Agent.Util").GetMethod("ExportStroke").Invoke(null, new object[] { Path.Combine(AppFixture.Home, "none.jpg"), rdr, new Size(100, 100), PointF.Empty, 1.0f });
+                Assert.NotEqual(Color.White.ToArgb(), image.GetPixel(154, 154).ToArgb());
+                Assert.NotEqual(Color.White.ToArgb(), image.GetPixel(324, 324).ToArgb());
+            }
         }
 
         [Fact]

@@ -147,14 +147,18 @@ namespace Agent.Tests
                 {
                     app.Main.InsertStroke(mac, Line(705, 10, 10, "{\"type\":\"url\",\"url\":\"http://127.0.0.1/page\"}"));
                     app.Main.InsertStroke(mac, Line(705, 30, 30, "{\"type\":\"audio\",\"filename\":\"tap.wav\",\"timems\":1000}"));
+                    // a link to a local file is not a web address: nothing opens it
+                    app.Main.InsertStroke(mac, Line(705, 50, 50, "{\"type\":\"url\",\"url\":\"C:\\\\Users\\\\me\\\\notes.txt\"}"));
                 });
-                WritePens(Pen(mac, strokes: new[] { Stroke(705, 1, 11, 10, 800, 11.05f, 10.05f, 850), Stroke(705, 1, 31, 30, 1600, 31.05f, 30.05f, 1650) }));
+                WritePens(Pen(mac, strokes: new[] { Stroke(705, 1, 11, 10, 800, 11.05f, 10.05f, 850), Stroke(705, 1, 51, 50, 1200, 51.05f, 50.05f, 1250), Stroke(705, 1, 31, 30, 1600, 31.05f, 30.05f, 1650) }));
                 Register(mac);
 
                 Connect(mac);
 
                 AppFixture.Wait(() => File.Exists(log) && File.ReadAllText(log).Contains("http://127.0.0.1/page"));
                 AppFixture.Wait(() => app.Ui(() => Application.OpenForms.OfType<DlgSeekbar>().Any(d => d.Visible && d.state == DlgSeekbar.STATE.PLAY && d.filename.EndsWith("tap.wav"))));
+                System.Threading.Thread.Sleep(500);
+                Assert.DoesNotContain("notes.txt", File.ReadAllText(log));
             }
             finally
             {

@@ -80,7 +80,7 @@ namespace Agent
         string getASLongVersion = "";
 
         if (3 == vers.Length)
-            getASLongVersion = string.Format("{0:00}{1:00}{2:000}", int.Parse(vers[0]), int.Parse(vers[1]), int.Parse(vers[2]));
+            getASLongVersion = string.Format("{0:00}{1:00}{2:000}000", int.Parse(vers[0]), int.Parse(vers[1]), int.Parse(vers[2]));
         else if (4 == vers.Length)
             getASLongVersion = string.Format("{0:00}{1:00}{2:000}{3:000}", int.Parse(vers[0]), int.Parse(vers[1]), int.Parse(vers[2]), int.Parse(vers[3]));
         return long.Parse(getASLongVersion);

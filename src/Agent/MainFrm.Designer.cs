@@ -17,6 +17,12 @@ namespace Agent
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                fonts.Dispose();
+                System.Runtime.InteropServices.Marshal.FreeCoTaskMem(pointerBold);
+                System.Runtime.InteropServices.Marshal.FreeCoTaskMem(pointerRegular);
+            }
             base.Dispose(disposing);
         }
 

@@ -121,6 +121,8 @@ namespace Agent
 
         //font
         private PrivateFontCollection fonts = new PrivateFontCollection();
+        // the collection reads the fonts from this memory for as long as it lives: freed with the form
+        private IntPtr pointerBold, pointerRegular;
         public Font largeTitle;
         public Font title;
         public Font h1;
@@ -195,6 +197,9 @@ namespace Agent
 
         // Sqlite DB
         private SQLiteConnection conn;
+        // one sync at a time (syncLock); the account's connection and its shared commands one thread at a time (dbLock)
+        private readonly object syncLock = new object();
+        private readonly object dbLock = new object();
         const string sqliteOldFilename = "data.db";
         const string sqliteFilename = "data";
         public SQLiteCommand command;
@@ -527,52 +532,60 @@ namespace Agent
             Panels.RightR100Panel.GetInstance().SetGuest(false);
             SaveSettings();
 
-            LoadDB();
-
-            command.CommandText = "SELECT value FROM extra WHERE id = 'handleId'";
-            string handleId = (string)command.ExecuteScalar();
-            DebugPrint("handle ID : " + handleId);
-            if(handleId == null || handleId == "")
+            lock (dbLock)
             {
-                UserDatahandleRes res = null;
+                LoadDB();
 
-                while(res == null)
+                command.CommandText = "SELECT value FROM extra WHERE id = 'handleId'";
+                string handleId = (string)command.ExecuteScalar();
+                DebugPrint("handle ID : " + handleId);
+                if(handleId == null || handleId == "")
                 {
-                    res = DataCtrl.GetInstance().CreateHandle(session.access_token);
-                    if(res == null)
+                    UserDatahandleRes res = null;
+
+                    while(res == null)
                     {
-                        Console.WriteLine("CreateHandle Error: " + DataCtrl.GetInstance().GetLastError());
-                        if(DataCtrl.GetInstance().GetLastError() == "invalid_token")
+                        res = DataCtrl.GetInstance().CreateHandle(session.access_token);
+                        if(res == null)
                         {
-                            session = SessionProvider.GetInstance().Refresh(session.refresh_token);
-                            if(session == null)
+                            Console.WriteLine("CreateHandle Error: " + DataCtrl.GetInstance().GetLastError());
+                            if(DataCtrl.GetInstance().GetLastError() == "invalid_token")
+                            {
+                                session = SessionProvider.GetInstance().Refresh(session.refresh_token);
+                                if(session == null)
+                                {
+                                    Logout();
+                                    return;
+                                }
+                            }
+                            else
                             {
                                 Logout();
                                 return;
                             }
                         }
                     }
-                }
 
-                DebugPrint("handle ID : " + res.handleId);
+                    DebugPrint("handle ID : " + res.handleId);
                 
-                Settings.GetInstance().dataHandle = res.handleId;
-                command.CommandText = string.Format("INSERT INTO extra(id, value) values('handleId', '{0}')", res.handleId);
-                command.ExecuteNonQuery();
-            }
-            else
-            {
-                Settings.GetInstance().dataHandle = int.Parse(handleId);
-
-                command.CommandText = "SELECT value FROM extra WHERE id = 'synctime'";
-                var synctime = (string)command.ExecuteScalar();
-                if (synctime != null && synctime != "")
-                {
-                    Settings.GetInstance().syncTime = synctime;
+                    Settings.GetInstance().dataHandle = res.handleId;
+                    command.CommandText = string.Format("INSERT INTO extra(id, value) values('handleId', '{0}')", res.handleId);
+                    command.ExecuteNonQuery();
                 }
                 else
                 {
-                    Settings.GetInstance().syncTime = "";
+                    Settings.GetInstance().dataHandle = int.Parse(handleId);
+
+                    command.CommandText = "SELECT value FROM extra WHERE id = 'synctime'";
+                    var synctime = (string)command.ExecuteScalar();
+                    if (synctime != null && synctime != "")
+                    {
+                        Settings.GetInstance().syncTime = synctime;
+                    }
+                    else
+                    {
+                        Settings.GetInstance().syncTime = "";
+                    }
                 }
             }
 
@@ -677,7 +690,6 @@ namespace Agent
                     {
                         maxWidth = sizeText.Width;
                     }
-                    break;
                 }
             }
             cbAccount.Items.Add(Str.LOGIN_Logout);
@@ -697,18 +709,16 @@ namespace Agent
             //font load
             uint pcFonts = 0;
             byte[] fontdataBold = Properties.Resources.NanumBarunGothicBold;
-            IntPtr pointerBold = Marshal.AllocCoTaskMem(fontdataBold.Length);
+            pointerBold = Marshal.AllocCoTaskMem(fontdataBold.Length);
             Marshal.Copy(fontdataBold, 0, pointerBold, fontdataBold.Length);
             fonts.AddMemoryFont(pointerBold, Properties.Resources.NanumBarunGothicBold.Length);
             AddFontMemResourceEx(pointerBold, (uint)Properties.Resources.NanumBarunGothicBold.Length, IntPtr.Zero, ref pcFonts);
-            Marshal.FreeCoTaskMem(pointerBold);
 
             byte[] fontdataRegular = Properties.Resources.NanumBarunGothic;
-            IntPtr pointerRegular = Marshal.AllocCoTaskMem(fontdataRegular.Length);
+            pointerRegular = Marshal.AllocCoTaskMem(fontdataRegular.Length);
             Marshal.Copy(fontdataRegular, 0, pointerRegular, fontdataRegular.Length);
             fonts.AddMemoryFont(pointerRegular, Properties.Resources.NanumBarunGothic.Length);
             AddFontMemResourceEx(pointerRegular, (uint)Properties.Resources.NanumBarunGothic.Length, IntPtr.Zero, ref pcFonts);
-            Marshal.FreeCoTaskMem(pointerRegular);
 
             largeTitle = new Font(fonts.Families[0].Name, 30, FontStyle.Bold, GraphicsUnit.Pixel);
             title = new Font(fonts.Families[0].Name, 25, FontStyle.Bold, GraphicsUnit.Pixel);
@@ -725,119 +735,125 @@ namespace Agent
 
         private void LoadDB()
         {
-            CloseDB();
-
-            //Load DB
-            string address = Settings.GetInstance().account.email;
-            var encryptedAccount = Encryption.EncryptAccount(address, encryptKey);
-            if(Settings.GetInstance().account.email == "GUEST")
+            lock (dbLock)
             {
-                encryptedAccount = "GUEST";
-            }
-            string location = Settings.GetInstance().saveLocation + "\\" + encryptedAccount + "\\";
-            string dbFullpath = Settings.GetInstance().saveLocation + "\\" + encryptedAccount + "\\" + sqliteFilename;
+                CloseDB();
 
-            string oldDbFullpath = Settings.GetInstance().saveLocation + "\\" + encryptedAccount + "\\" + sqliteOldFilename;
-
-            if (File.Exists(oldDbFullpath) && !File.Exists(dbFullpath))
-            {
-                File.Move(oldDbFullpath, dbFullpath);
-            }
-
-            if (!File.Exists(dbFullpath))
-            {
-                if (!Directory.Exists(location))
+                //Load DB
+                string address = Settings.GetInstance().account.email;
+                var encryptedAccount = Encryption.EncryptAccount(address, encryptKey);
+                if(Settings.GetInstance().account.email == "GUEST")
                 {
-                    Directory.CreateDirectory(location);
+                    encryptedAccount = "GUEST";
                 }
-                SQLiteConnection.CreateFile(dbFullpath);
-            }
+                string location = Settings.GetInstance().saveLocation + "\\" + encryptedAccount + "\\";
+                string dbFullpath = Settings.GetInstance().saveLocation + "\\" + encryptedAccount + "\\" + sqliteFilename;
 
-            conn = new SQLiteConnection("Data Source=" + dbFullpath + ";Version=3;");
-            conn.Open();
-            command = new SQLiteCommand(conn);
-            command.CommandText = @"PRAGMA journal_mode = WAL;";
-            command.ExecuteNonQuery();
-            DebugPrint("DB Version: " + GetDBVersion(command));
-            command.CommandText = "select sqlite_version()";
-            var result = (string)command.ExecuteScalar();
-            DebugPrint(result);
+                string oldDbFullpath = Settings.GetInstance().saveLocation + "\\" + encryptedAccount + "\\" + sqliteOldFilename;
 
-            var version = GetDBVersion(command);
-            if(version == 1 || version == 2)
-            {
-                command.CommandText = "ALTER TABLE strokes ADD COLUMN datapointer INTEGER";
+                if (File.Exists(oldDbFullpath) && !File.Exists(dbFullpath))
+                {
+                    File.Move(oldDbFullpath, dbFullpath);
+                }
+
+                if (!File.Exists(dbFullpath))
+                {
+                    if (!Directory.Exists(location))
+                    {
+                        Directory.CreateDirectory(location);
+                    }
+                    SQLiteConnection.CreateFile(dbFullpath);
+                }
+
+                conn = new SQLiteConnection("Data Source=" + dbFullpath + ";Version=3;");
+                conn.Open();
+                command = new SQLiteCommand(conn);
+                command.CommandText = @"PRAGMA journal_mode = WAL;";
+                command.ExecuteNonQuery();
+                DebugPrint("DB Version: " + GetDBVersion(command));
+                command.CommandText = "select sqlite_version()";
+                var result = (string)command.ExecuteScalar();
+                DebugPrint(result);
+
+                var version = GetDBVersion(command);
+                if(version == 1 || version == 2)
+                {
+                    command.CommandText = "ALTER TABLE strokes ADD COLUMN datapointer INTEGER";
+                    command.ExecuteNonQuery();
+                    SetDBVersion(command, 3);
+                }
+
+                command.CommandText = "CREATE TABLE IF NOT EXISTS extra (id TEXT PRIMARY KEY, value TEXT)";
+                command.ExecuteNonQuery();
+                command.CommandText = "CREATE TABLE IF NOT EXISTS pens (id INTEGER PRIMARY KEY, mac TEXT, subname TEXT, profilename TEXT)";
+                command.ExecuteNonQuery();
+                command.CommandText = "CREATE TABLE IF NOT EXISTS notes (id INTEGER PRIMARY KEY, section INTEGER, owner INTEGER, book INTEGER, name TEXT, ctime TEXT, utime TEXT, category TEXT, totalpages INTEGER)";
+                command.ExecuteNonQuery();
+                command.CommandText = "CREATE TABLE IF NOT EXISTS pages (id INTEGER PRIMARY KEY, section INTEGER, owner INTEGER, book INTEGER, page INTEGER, name TEXT, ctime TEXT, utime TEXT, noteid INTEGER)";
+                command.ExecuteNonQuery();
+                command.CommandText = "CREATE TABLE IF NOT EXISTS strokes (id INTEGER PRIMARY KEY, penid TEXT, pageid INTEGER, bookcode TEXT, inklink TEXT, dotcount INTEGER, dot BLOB, downtime TEXT, uptime TEXT, l REAL, t REAL, r REAL, b REAL, datapointer INTEGER)";
                 command.ExecuteNonQuery();
                 SetDBVersion(command, 3);
+
+                //Data insert command
+                insertCommand = new SQLiteCommand(conn);
+                insertCommand.CommandText = "INSERT INTO strokes(penid, pageid, bookcode, inklink, dotcount, dot, downtime, uptime, l, t, r, b, datapointer) values(@penid, @pageid, @bookcode, @inklink, @dotcount, @dot, @downtime, @uptime, @l, @t, @r, @b, @datapointer)";
+                insertCommand.Parameters.AddWithValue("@penid", "");
+                insertCommand.Parameters.AddWithValue("@pageid", 0);
+                insertCommand.Parameters.AddWithValue("@bookcode", "");
+                insertCommand.Parameters.AddWithValue("@inklink", "");
+                insertCommand.Parameters.AddWithValue("@dotcount", 0);
+                insertCommand.Parameters.AddWithValue("@dot", null);
+                insertCommand.Parameters.AddWithValue("@downtime", "");
+                insertCommand.Parameters.AddWithValue("@uptime", "");
+                insertCommand.Parameters.AddWithValue("@l", 0f);
+                insertCommand.Parameters.AddWithValue("@t", 0f);
+                insertCommand.Parameters.AddWithValue("@r", 0f);
+                insertCommand.Parameters.AddWithValue("@b", 0f);
+                insertCommand.Parameters.AddWithValue("@datapointer", 0);
+                insertCommand.Prepare();
+
+                //Data update command
+                updateCommand = new SQLiteCommand(conn);
+                updateCommand.CommandText = "UPDATE strokes SET penid = @penid, pageid = @pageid, bookcode = @bookcode, inklink = @inklink, dotcount = @dotcount, dot = @dot, uptime = @uptime, l = @l, t = @t, r = @r, b = @b, datapointer = @datapointer WHERE id = @id";
+                updateCommand.Parameters.AddWithValue("@penid", "");
+                updateCommand.Parameters.AddWithValue("@pageid", 0);
+                updateCommand.Parameters.AddWithValue("@bookcode", "");
+                updateCommand.Parameters.AddWithValue("@inklink", "");
+                updateCommand.Parameters.AddWithValue("@dotcount", 0);
+                updateCommand.Parameters.AddWithValue("@dot", null);
+                updateCommand.Parameters.AddWithValue("@uptime", "");
+                updateCommand.Parameters.AddWithValue("@l", 0f);
+                updateCommand.Parameters.AddWithValue("@t", 0f);
+                updateCommand.Parameters.AddWithValue("@r", 0f);
+                updateCommand.Parameters.AddWithValue("@b", 0f);
+                updateCommand.Parameters.AddWithValue("@datapointer", 0);
+                updateCommand.Parameters.AddWithValue("@id", 0);
+                updateCommand.Prepare();
+
+                //Page update command
+                updatePageCommand = new SQLiteCommand(conn);
+                updatePageCommand.CommandText = "UPDATE strokes SET pageid = @pageid WHERE id = @id";
+                updatePageCommand.Parameters.AddWithValue("@pageid", "");
+                updatePageCommand.Parameters.AddWithValue("@id", 0);
+                updatePageCommand.Prepare();
             }
-
-            command.CommandText = "CREATE TABLE IF NOT EXISTS extra (id TEXT PRIMARY KEY, value TEXT)";
-            command.ExecuteNonQuery();
-            command.CommandText = "CREATE TABLE IF NOT EXISTS pens (id INTEGER PRIMARY KEY, mac TEXT, subname TEXT, profilename TEXT)";
-            command.ExecuteNonQuery();
-            command.CommandText = "CREATE TABLE IF NOT EXISTS notes (id INTEGER PRIMARY KEY, section INTEGER, owner INTEGER, book INTEGER, name TEXT, ctime TEXT, utime TEXT, category TEXT, totalpages INTEGER)";
-            command.ExecuteNonQuery();
-            command.CommandText = "CREATE TABLE IF NOT EXISTS pages (id INTEGER PRIMARY KEY, section INTEGER, owner INTEGER, book INTEGER, page INTEGER, name TEXT, ctime TEXT, utime TEXT, noteid INTEGER)";
-            command.ExecuteNonQuery();
-            command.CommandText = "CREATE TABLE IF NOT EXISTS strokes (id INTEGER PRIMARY KEY, penid TEXT, pageid INTEGER, bookcode TEXT, inklink TEXT, dotcount INTEGER, dot BLOB, downtime TEXT, uptime TEXT, l REAL, t REAL, r REAL, b REAL, datapointer INTEGER)";
-            command.ExecuteNonQuery();
-            SetDBVersion(command, 3);
-
-            //Data insert command
-            insertCommand = new SQLiteCommand(conn);
-            insertCommand.CommandText = "INSERT INTO strokes(penid, pageid, bookcode, inklink, dotcount, dot, downtime, uptime, l, t, r, b, datapointer) values(@penid, @pageid, @bookcode, @inklink, @dotcount, @dot, @downtime, @uptime, @l, @t, @r, @b, @datapointer)";
-            insertCommand.Parameters.AddWithValue("@penid", "");
-            insertCommand.Parameters.AddWithValue("@pageid", 0);
-            insertCommand.Parameters.AddWithValue("@bookcode", "");
-            insertCommand.Parameters.AddWithValue("@inklink", "");
-            insertCommand.Parameters.AddWithValue("@dotcount", 0);
-            insertCommand.Parameters.AddWithValue("@dot", null);
-            insertCommand.Parameters.AddWithValue("@downtime", "");
-            insertCommand.Parameters.AddWithValue("@uptime", "");
-            insertCommand.Parameters.AddWithValue("@l", 0f);
-            insertCommand.Parameters.AddWithValue("@t", 0f);
-            insertCommand.Parameters.AddWithValue("@r", 0f);
-            insertCommand.Parameters.AddWithValue("@b", 0f);
-            insertCommand.Parameters.AddWithValue("@datapointer", 0);
-            insertCommand.Prepare();
-
-            //Data update command
-            updateCommand = new SQLiteCommand(conn);
-            updateCommand.CommandText = "UPDATE strokes SET penid = @penid, pageid = @pageid, bookcode = @bookcode, inklink = @inklink, dotcount = @dotcount, dot = @dot, uptime = @uptime, l = @l, t = @t, r = @r, b = @b, datapointer = @datapointer WHERE id = @id";
-            updateCommand.Parameters.AddWithValue("@penid", "");
-            updateCommand.Parameters.AddWithValue("@pageid", 0);
-            updateCommand.Parameters.AddWithValue("@bookcode", "");
-            updateCommand.Parameters.AddWithValue("@inklink", "");
-            updateCommand.Parameters.AddWithValue("@dotcount", 0);
-            updateCommand.Parameters.AddWithValue("@dot", null);
-            updateCommand.Parameters.AddWithValue("@uptime", "");
-            updateCommand.Parameters.AddWithValue("@l", 0f);
-            updateCommand.Parameters.AddWithValue("@t", 0f);
-            updateCommand.Parameters.AddWithValue("@r", 0f);
-            updateCommand.Parameters.AddWithValue("@b", 0f);
-            updateCommand.Parameters.AddWithValue("@datapointer", 0);
-            updateCommand.Parameters.AddWithValue("@id", 0);
-            updateCommand.Prepare();
-
-            //Page update command
-            updatePageCommand = new SQLiteCommand(conn);
-            updatePageCommand.CommandText = "UPDATE strokes SET pageid = @pageid WHERE id = @id";
-            updatePageCommand.Parameters.AddWithValue("@pageid", "");
-            updatePageCommand.Parameters.AddWithValue("@id", 0);
-            updatePageCommand.Prepare();
         }
 
         private void CloseDB()
         {
-            if (command != null)
+            lock (dbLock)
             {
-                command.Dispose();
-                command = null;
-            }
-            if (conn != null)
-            {
-                conn.Close();
-                conn = null;
+                if (command != null)
+                {
+                    command.Dispose();
+                    command = null;
+                }
+                if (conn != null)
+                {
+                    conn.Close();
+                    conn = null;
+                }
             }
         }
 
@@ -1080,8 +1096,6 @@ namespace Agent
 
                 if(dirs.Length == 0)
                 {
-                    WebClient wc = new WebClient();
-
                     notesCommand.CommandText = "SELECT zipimage FROM nproj WHERE id = @id";
                     notesCommand.Parameters.Clear();
                     notesCommand.Parameters.AddWithValue("@id", noteKey);
@@ -1091,7 +1105,10 @@ namespace Agent
                         return false;
                     }
 
-                    wc.DownloadFile(new Uri(zipImage), file);
+                    using (WebClient wc = new WebClient())
+                    {
+                        wc.DownloadFile(new Uri(zipImage), file);
+                    }
                     ZipFile.ExtractToDirectory(file, folderBook);
                     dirs = Directory.GetFiles(folderBook, "*.nproj");
                 }
@@ -1104,7 +1121,7 @@ namespace Agent
                 File.Delete(file);
             }
 
-            return true;
+            return bookInfo.ContainsKey(noteKey);
         }
 
         public bool CheckSymbol(Stroke stroke)
@@ -1168,10 +1185,13 @@ namespace Agent
                                 String dirName = Settings.GetInstance().saveLocation + "\\res\\" + bookKey;
                                 string file = bookKey.Replace('.', '_');
                                 var path = string.Format("{0}\\{1}_{2}.jpg", dirName, file, pIndex);
-                                command.CommandText = "SELECT dotcount, dot FROM strokes WHERE bookcode = '" + pageKey + "'";
-                                var rdr = command.ExecuteReader();
-                                Util.ExportStroke(path, ref rdr, new Size((int)width, (int)height), new PointF(page.MarginL, page.MarginT));
-                                rdr.Close();
+                                lock (dbLock)
+                                {
+                                    command.CommandText = "SELECT dotcount, dot FROM strokes WHERE bookcode = '" + pageKey + "'";
+                                    var rdr = command.ExecuteReader();
+                                    Util.ExportStroke(path, ref rdr, new Size((int)width, (int)height), new PointF(page.MarginL, page.MarginT));
+                                    rdr.Close();
+                                }
                                 isProcessed = true;
                                 break;
                             case "email":
@@ -1194,61 +1214,65 @@ namespace Agent
 
         public bool Play(String bookCode, float x, float y)
         {
-            command.CommandText = "SELECT id, dotcount, dot FROM strokes WHERE bookcode = @bookcode AND l < @x AND r > @x AND t < @y AND b > @y";
-            command.Parameters.Clear();
-            command.Parameters.AddWithValue("@bookcode", bookCode);
-            command.Parameters.AddWithValue("@x", x);
-            command.Parameters.AddWithValue("@y", y);
-            var rdr = command.ExecuteReader();                   
-            if (!rdr.HasRows)
+            string linkInfo;
+            lock (dbLock)
             {
-                Console.WriteLine("PLAY - NO CANDIDATE");
-                rdr.Close();
-                return false;
-            }
-
-            float distanceLimit = 0.5f;
-            int playId = -1;
-            while (rdr.Read())
-            {
-                int dotCount = int.Parse(rdr["dotcount"].ToString());
-                byte[] dotBlob = (byte[])rdr["dot"];
-                for(int i = 0; i < dotCount - 1; i++)
+                command.CommandText = "SELECT id, dotcount, dot FROM strokes WHERE bookcode = @bookcode AND l < @x AND r > @x AND t < @y AND b > @y";
+                command.Parameters.Clear();
+                command.Parameters.AddWithValue("@bookcode", bookCode);
+                command.Parameters.AddWithValue("@x", x);
+                command.Parameters.AddWithValue("@y", y);
+                var rdr = command.ExecuteReader();                   
+                if (!rdr.HasRows)
                 {
-                    float curX = BitConverter.ToSingle(dotBlob, i * 17 + 6);
-                    float curY = BitConverter.ToSingle(dotBlob, i * 17 + 6 + 4);
+                    Console.WriteLine("PLAY - NO CANDIDATE");
+                    rdr.Close();
+                    return false;
+                }
 
-                    float nextX = BitConverter.ToSingle(dotBlob, (i + 1) * 17 + 6);
-                    float nextY = BitConverter.ToSingle(dotBlob, (i + 1) * 17 + 6 + 4);
-
-                    float dist = GetDistance(x, y, curX, curY, nextX, nextY);
-                    if(dist < distanceLimit)
+                float distanceLimit = 0.5f;
+                int playId = -1;
+                while (rdr.Read())
+                {
+                    int dotCount = int.Parse(rdr["dotcount"].ToString());
+                    byte[] dotBlob = (byte[])rdr["dot"];
+                    for(int i = 0; i < dotCount - 1; i++)
                     {
-                        playId = int.Parse(rdr["id"].ToString());
-                        distanceLimit = dist;
+                        float curX = BitConverter.ToSingle(dotBlob, i * 17 + 6);
+                        float curY = BitConverter.ToSingle(dotBlob, i * 17 + 6 + 4);
+
+                        float nextX = BitConverter.ToSingle(dotBlob, (i + 1) * 17 + 6);
+                        float nextY = BitConverter.ToSingle(dotBlob, (i + 1) * 17 + 6 + 4);
+
+                        float dist = GetDistance(x, y, curX, curY, nextX, nextY);
+                        if(dist < distanceLimit)
+                        {
+                            playId = int.Parse(rdr["id"].ToString());
+                            distanceLimit = dist;
+                        }
                     }
                 }
-            }
-            rdr.Close();
-
-
-            if (playId == -1)
-            {
-                Console.WriteLine("PLAY - NO CANDIDATE 2");
-                return false;
-            }
-            command.CommandText = string.Format("SELECT inklink FROM strokes WHERE id = {0}", playId);
-            rdr = command.ExecuteReader();
-            if (!rdr.HasRows)
-            {
-                Console.WriteLine("PLAY - NO LINK DATA");
                 rdr.Close();
-                return false;
-            }
 
-            rdr.Read();
-            string linkInfo = rdr["inklink"].ToString();
-            rdr.Close();
+
+                if (playId == -1)
+                {
+                    Console.WriteLine("PLAY - NO CANDIDATE 2");
+                    return false;
+                }
+                command.CommandText = string.Format("SELECT inklink FROM strokes WHERE id = {0}", playId);
+                rdr = command.ExecuteReader();
+                if (!rdr.HasRows)
+                {
+                    Console.WriteLine("PLAY - NO LINK DATA");
+                    rdr.Close();
+                    return false;
+                }
+
+                rdr.Read();
+                linkInfo = rdr["inklink"].ToString();
+                rdr.Close();
+            }
             if (linkInfo == "")
             {
                 Console.WriteLine("PLAY - NO LINK DATA");
@@ -1336,6 +1360,13 @@ namespace Agent
                 else if (linkType.Equals("url") || linkType.Equals("default"))
                 {
                     Console.WriteLine("PLAY - URL");
+                    // only a web address is opened: the link comes from the extension or the ink server
+                    Uri url;
+                    if (!Uri.TryCreate((string)strokeJsonData["url"], UriKind.Absolute, out url) || (url.Scheme != Uri.UriSchemeHttp && url.Scheme != Uri.UriSchemeHttps))
+                    {
+                        Console.WriteLine("PLAY - NO LINK DATA");
+                        return false;
+                    }
                     string chromepath = Util.GetChromePath();
                     if (chromepath != null)
                     {
@@ -1343,14 +1374,14 @@ namespace Agent
                         {
                             ShowExtensionPage();
                         }
-                        System.Diagnostics.Process.Start(chromepath, (string)strokeJsonData["url"]);
+                        System.Diagnostics.Process.Start(chromepath, url.AbsoluteUri);
                     }
                     else
                     {
                         DebugPrint("Google Chrome is not installed");
                         BeginInvoke(new MethodInvoker(() =>
                         {
-                            System.Diagnostics.Process.Start((string)strokeJsonData["url"]);
+                            System.Diagnostics.Process.Start(url.AbsoluteUri);
                             Thread.Sleep(500);
                             System.Diagnostics.Process.Start("https://www.google.com/chrome/");
                             if (!isAlertChrome)
@@ -1604,83 +1635,86 @@ namespace Agent
 
         public void InsertStroke(String macAddress, Stroke stroke)
         {
-            RectangleF rect = stroke.GetRect();
-            byte[] dotBlob = stroke.GetDotBlob();
-
-            int pageId = GetPageID(stroke.section, stroke.owner, stroke.book, stroke.page);
-            if (pageId == -1)
+            lock (dbLock)
             {
-                pageId = InsertPage(stroke.section, stroke.owner, stroke.book, stroke.page);
-            }
-            else
-            {
-                // Get Time info from pc
-                long currentTime = DateTimeOffset.Now.ToUnixTimeMilliseconds();
-                UpdatePage(pageId, currentTime);
-            }
+                RectangleF rect = stroke.GetRect();
+                byte[] dotBlob = stroke.GetDotBlob();
 
-            command.CommandText = string.Format("SELECT id FROM strokes WHERE downtime = '{0}'", stroke.downtime);
-            object value = command.ExecuteScalar();
-
-            if (stroke.inklink != null && stroke.inklink != "")
-            {
-                try
+                int pageId = GetPageID(stroke.section, stroke.owner, stroke.book, stroke.page);
+                if (pageId == -1)
                 {
-                    JObject obj = JObject.Parse(stroke.inklink);
-                    if (obj != null && obj.HasValues)
+                    pageId = InsertPage(stroke.section, stroke.owner, stroke.book, stroke.page);
+                }
+                else
+                {
+                    // Get Time info from pc
+                    long currentTime = DateTimeOffset.Now.ToUnixTimeMilliseconds();
+                    UpdatePage(pageId, currentTime);
+                }
+
+                command.CommandText = string.Format("SELECT id FROM strokes WHERE downtime = '{0}'", stroke.downtime);
+                object value = command.ExecuteScalar();
+
+                if (stroke.inklink != null && stroke.inklink != "")
+                {
+                    try
                     {
-                        if (!obj.ContainsKey("type"))
+                        JObject obj = JObject.Parse(stroke.inklink);
+                        if (obj != null && obj.HasValues)
+                        {
+                            if (!obj.ContainsKey("type"))
+                            {
+                                stroke.inklink = "";
+                            }
+                        }
+                        else
                         {
                             stroke.inklink = "";
                         }
                     }
-                    else
+                    catch
                     {
                         stroke.inklink = "";
                     }
                 }
-                catch
+                if (value == null)
                 {
-                    stroke.inklink = "";
+                    // Data record parameter
+                    insertCommand.Parameters[0].Value = macAddress;
+                    insertCommand.Parameters[1].Value = pageId;
+                    insertCommand.Parameters[2].Value = stroke.section + "." + stroke.owner + "." + stroke.book + "." + stroke.page;
+                    insertCommand.Parameters[3].Value = stroke.inklink;
+                    insertCommand.Parameters[4].Value = stroke.dots.Count;
+                    insertCommand.Parameters[5].Value = dotBlob;
+                    insertCommand.Parameters[6].Value = stroke.downtime.ToString();
+                    insertCommand.Parameters[7].Value = stroke.uptime.ToString();
+                    insertCommand.Parameters[8].Value = rect.Left;
+                    insertCommand.Parameters[9].Value = rect.Top;
+                    insertCommand.Parameters[10].Value = rect.Right;
+                    insertCommand.Parameters[11].Value = rect.Bottom;
+                    insertCommand.Parameters[12].Value = stroke.dataPointer;
+
+                    insertCommand.ExecuteNonQuery();
                 }
-            }
-            if (value == null)
-            {
-                // Data record parameter
-                insertCommand.Parameters[0].Value = macAddress;
-                insertCommand.Parameters[1].Value = pageId;
-                insertCommand.Parameters[2].Value = stroke.section + "." + stroke.owner + "." + stroke.book + "." + stroke.page;
-                insertCommand.Parameters[3].Value = stroke.inklink;
-                insertCommand.Parameters[4].Value = stroke.dots.Count;
-                insertCommand.Parameters[5].Value = dotBlob;
-                insertCommand.Parameters[6].Value = stroke.downtime.ToString();
-                insertCommand.Parameters[7].Value = stroke.uptime.ToString();
-                insertCommand.Parameters[8].Value = rect.Left;
-                insertCommand.Parameters[9].Value = rect.Top;
-                insertCommand.Parameters[10].Value = rect.Right;
-                insertCommand.Parameters[11].Value = rect.Bottom;
-                insertCommand.Parameters[12].Value = stroke.dataPointer;
+                else
+                {
+                    // Data update parameter
+                    updateCommand.Parameters[0].Value = macAddress;
+                    updateCommand.Parameters[1].Value = pageId;
+                    updateCommand.Parameters[2].Value = stroke.section + "." + stroke.owner + "." + stroke.book + "." + stroke.page;
+                    updateCommand.Parameters[3].Value = stroke.inklink;
+                    updateCommand.Parameters[4].Value = stroke.dots.Count;
+                    updateCommand.Parameters[5].Value = dotBlob;
+                    updateCommand.Parameters[6].Value = stroke.uptime.ToString();
+                    updateCommand.Parameters[7].Value = rect.Left;
+                    updateCommand.Parameters[8].Value = rect.Top;
+                    updateCommand.Parameters[9].Value = rect.Right;
+                    updateCommand.Parameters[10].Value = rect.Bottom;
+                    updateCommand.Parameters[11].Value = stroke.dataPointer;
+                    updateCommand.Parameters[12].Value = Int32.Parse(value.ToString());
 
-                insertCommand.ExecuteNonQuery();
-            }
-            else
-            {
-                // Data update parameter
-                updateCommand.Parameters[0].Value = macAddress;
-                updateCommand.Parameters[1].Value = pageId;
-                updateCommand.Parameters[2].Value = stroke.section + "." + stroke.owner + "." + stroke.book + "." + stroke.page;
-                updateCommand.Parameters[3].Value = stroke.inklink;
-                updateCommand.Parameters[4].Value = stroke.dots.Count;
-                updateCommand.Parameters[5].Value = dotBlob;
-                updateCommand.Parameters[6].Value = stroke.uptime.ToString();
-                updateCommand.Parameters[7].Value = rect.Left;
-                updateCommand.Parameters[8].Value = rect.Top;
-                updateCommand.Parameters[9].Value = rect.Right;
-                updateCommand.Parameters[10].Value = rect.Bottom;
-                updateCommand.Parameters[11].Value = stroke.dataPointer;
-                updateCommand.Parameters[12].Value = Int32.Parse(value.ToString());
-
-                updateCommand.ExecuteNonQuery();
+                    updateCommand.ExecuteNonQuery();
+                }
             }
         }
 
@@ -1778,25 +1812,28 @@ namespace Agent
 
         public void RefreshPenList(bool isReload = false)
         {
-            if(isReload)
+            lock (dbLock)
             {
-                penList.Clear();
-                command.CommandText = "SELECT * FROM pens";
-                SQLiteDataReader rdr = command.ExecuteReader();
-                while (rdr.Read())
+                if(isReload)
                 {
-                    PeldevioPen pen = new PeldevioPen();
-                    pen.profileName = (string)rdr["profilename"];
-                    pen.mac = (string)rdr["mac"];
-                    if (connectMacList.Find(x => x == pen.mac) != null)
+                    penList.Clear();
+                    command.CommandText = "SELECT * FROM pens";
+                    SQLiteDataReader rdr = command.ExecuteReader();
+                    while (rdr.Read())
                     {
-                        pen.isConnected = true;
+                        PeldevioPen pen = new PeldevioPen();
+                        pen.profileName = (string)rdr["profilename"];
+                        pen.mac = (string)rdr["mac"];
+                        if (connectMacList.Find(x => x == pen.mac) != null)
+                        {
+                            pen.isConnected = true;
+                        }
+                        penList.Add(pen);
                     }
-                    penList.Add(pen);
+                    rdr.Close();
                 }
-                rdr.Close();
+                Panels.RightPenPanel.GetInstance().SetPenList();
             }
-            Panels.RightPenPanel.GetInstance().SetPenList();
         }
 
         public void Scan()
@@ -1836,30 +1873,36 @@ namespace Agent
 
         public void AddPen(PeldevioPen data)
         {
-            penList.Add(data);
-            command.CommandText = "INSERT INTO pens(mac, subname, profilename) values(@mac, @subname, @profilename)";
-            command.Parameters.Clear();
-            command.Parameters.AddWithValue("@mac", data.mac ?? "");
-            command.Parameters.AddWithValue("@subname", data.subName ?? "");
-            command.Parameters.AddWithValue("@profilename", data.profileName ?? "");
-            command.ExecuteNonQuery();
-            RefreshPenList();
+            lock (dbLock)
+            {
+                penList.Add(data);
+                command.CommandText = "INSERT INTO pens(mac, subname, profilename) values(@mac, @subname, @profilename)";
+                command.Parameters.Clear();
+                command.Parameters.AddWithValue("@mac", data.mac ?? "");
+                command.Parameters.AddWithValue("@subname", data.subName ?? "");
+                command.Parameters.AddWithValue("@profilename", data.profileName ?? "");
+                command.ExecuteNonQuery();
+                RefreshPenList();
+            }
         }
 
         public void RemovePen(PeldevioPen data)
         {
-            for(int i = 0; i < penList.Count; i++)
+            lock (dbLock)
             {
-                if(penList[i].mac == data.mac)
+                for(int i = 0; i < penList.Count; i++)
                 {
-                    penList.Remove(penList[i]);
-                    command.CommandText = "DELETE FROM pens WHERE mac = @mac";
-                    command.Parameters.Clear();
-                    command.Parameters.AddWithValue("@mac", data.mac ?? "");
-                    command.ExecuteNonQuery();
+                    if(penList[i].mac == data.mac)
+                    {
+                        penList.Remove(penList[i]);
+                        command.CommandText = "DELETE FROM pens WHERE mac = @mac";
+                        command.Parameters.Clear();
+                        command.Parameters.AddWithValue("@mac", data.mac ?? "");
+                        command.ExecuteNonQuery();
+                    }
                 }
+                RefreshPenList();
             }
-            RefreshPenList();
         }
         #endregion
 
@@ -2267,13 +2310,15 @@ namespace Agent
 
         public void DataSync(bool isFileUpDown = false)
         {
-
-            if(Settings.GetInstance().syncState == -1)
+            lock (syncLock)
             {
-                return;
+                if(Settings.GetInstance().syncState == -1)
+                {
+                    return;
+                }
+                Console.WriteLine("Sync start...");
+                Settings.GetInstance().syncState = -1;
             }
-            Console.WriteLine("Sync start...");
-            Settings.GetInstance().syncState = -1;
 
             DateTime programStart = DateTime.Now;
 
@@ -2282,7 +2327,11 @@ namespace Agent
                 Panels.RightSettingPanel.GetInstance().RefreshPanels();
             }));
 
+            // the sync runs on its own thread: pens, log out and the pen list wait for it (dbLock)
+            Monitor.Enter(dbLock);
             SQLiteCommand command = new SQLiteCommand(conn);
+            SQLiteCommand cmd = null;
+            SQLiteCommand updatecmd = null;
 
             try
             {
@@ -2440,8 +2489,8 @@ namespace Agent
                     }
                 }
                 Console.WriteLine("Audio download complete.");
-                SQLiteCommand cmd = new SQLiteCommand(conn);
-                SQLiteCommand updatecmd = new SQLiteCommand(conn);
+                cmd = new SQLiteCommand(conn);
+                updatecmd = new SQLiteCommand(conn);
                 cmd.CommandText = "SELECT * FROM pages";
 
                 SQLiteDataReader rdr = cmd.ExecuteReader();
@@ -2665,6 +2714,13 @@ namespace Agent
                     Panels.RightSettingPanel.GetInstance().RefreshPanels();
                 }));
                 return;
+            }
+            finally
+            {
+                cmd?.Dispose();
+                updatecmd?.Dispose();
+                command.Dispose();
+                Monitor.Exit(dbLock);
             }
         }
 
