@@ -165,6 +165,32 @@ namespace Agent.Tests
         }
 
         [Fact]
+        public void RecordingPlayedToItsEndResumesOnASeekAndNoFileStaysOpenAfterClose()
+        {
+            string first = Settings.GetInstance().saveLocation + "\\GUEST\\first.wav", second = Settings.GetInstance().saveLocation + "\\GUEST\\second.wav";
+            File.WriteAllBytes(first, Wav(2));
+            File.WriteAllBytes(second, Wav(2));
+            // as a tap on an audio link plays it (MainFrm.PlayLink), the second one from its last second
+            app.Ui(() =>
+            {
+                DlgSeekbar.GetInstance().Show();
+                DlgSeekbar.GetInstance().SetMedia(first, 0);
+                DlgSeekbar.GetInstance().SetMedia(second, 2000);
+            });
+            DlgSeekbar dlg = WaitForm<DlgSeekbar>();
+            AppFixture.Wait(() => app.Ui(() => dlg.state == DlgSeekbar.STATE.PAUSE));
+
+            app.Ui(() => Field<MetroFramework.Controls.MetroTrackBar>(dlg, "trackBar").Value = 50);
+            Assert.Equal(DlgSeekbar.STATE.PLAY, app.Ui(() => dlg.state));
+
+            app.Ui(() => dlg.Close());
+            foreach (string file in new[] { first, second })
+            {
+                File.Open(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+            }
+        }
+
+        [Fact]
         public void TapThatFindsNoStrokeOpensNothingAndIsNotStored()
         {
             const string mac = "9C:7B:D2:00:06:01";

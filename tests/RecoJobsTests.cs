@@ -182,6 +182,28 @@ namespace Agent.Tests
         }
 
         [Fact]
+        public void CancelConfirmedDuringTheTransferImportsNothingAndKeepsTheDevice()
+        {
+            R100 device = MakeDevice("200405_060708_000");
+            long downtime = MusicTime("200405_060708_000") + 500;
+            Connect(device);
+
+            // queued at once: the click and the Yes reach the dialog while its first step is awaited
+            app.Main.BeginInvoke(new Action(() => new DlgR100DataTransfer(device).ShowDialog()));
+            app.Main.BeginInvoke(new Action(() => ((Button)Application.OpenForms.OfType<DlgR100DataTransfer>().Single().Controls["btnCancel"]).PerformClick()));
+            app.Main.BeginInvoke(new Action(() => Application.OpenForms.Cast<Form>().Single(f => f.Modal && !(f is DlgR100DataTransfer)).DialogResult = DialogResult.Yes));
+            AppFixture.Wait(() => app.Ui(() => !Application.OpenForms.OfType<DlgR100DataTransfer>().Any()));
+            // the transfer's remaining steps run on after the dialog has closed
+            System.Threading.Thread.Sleep(1000);
+
+            Assert.Equal(0L, Scalar("SELECT count(*)", downtime));
+            Assert.Empty(Directory.GetFiles(Settings.GetInstance().saveLocation + "\\GUEST", MusicTime("200405_060708_000") + "_*"));
+            Assert.Equal(2, Directory.GetFiles(device.drive + ":/PEN_DATA").Length);
+            Assert.Single(Directory.GetFiles(device.drive + ":/REC"));
+            app.Ui(() => app.Main.CheckR100());
+        }
+
+        [Fact]
         public void DamagedStrokeRecordEndsInError201AndKeepsEverything()
         {
             R100 device = MakeDevice("200304_050607_000", true);

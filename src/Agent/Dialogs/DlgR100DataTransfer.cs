@@ -499,7 +499,9 @@ namespace Agent.Dialogs
 
                     if (prepareTranscodeResult.CanTranscode)
                     {
-                        this.workState = WORK_STATE.WORKING;
+                        // A cancel that came while awaiting the steps above is kept for the check
+                        // after the transcode.
+                        if (this.workState != WORK_STATE.CANCEL) this.workState = WORK_STATE.WORKING;
                         var task = prepareTranscodeResult.TranscodeAsync();
                         // Progress events can arrive off the UI thread, so TranscodeProgress
                         // marshals them back with BeginInvoke.
@@ -515,13 +517,14 @@ namespace Agent.Dialogs
                     {
                         var reason = prepareTranscodeResult.FailureReason;
 
+                        // The file created for the current recording is not in recordInfoList yet,
+                        // so CleanM4a below does not delete it.
+                        File.Delete(amrCopyFile.Path);
+
                         if (reason == TranscodeFailureReason.CodecNotFound)
                         {
                             this.isError = true;
 
-                            // Only the M4A files already listed in recordInfoList are deleted. The
-                            // file created for the current recording has not been added yet, so it
-                            // stays on disk.
                             CleanM4a(recordInfoList);
 
                             MainFrm.GetInstance().ErrorProcess(202, "");
@@ -552,13 +555,14 @@ namespace Agent.Dialogs
                         return;
                     }
 
-                    // workState is only ever set to WORKING in this method. The CANCEL and ERROR
-                    // branches rely on it being changed elsewhere.
+                    // CancelProcess sets CANCEL; the ERROR branch relies on it being changed
+                    // elsewhere.
                     switch (this.workState)
                     {
                         case (WORK_STATE.CANCEL):
 
                             CleanM4a(recordInfoList);
+                            File.Delete(amrCopyFile.Path);
 
                             CancelProcess();
                             return;
@@ -607,7 +611,7 @@ namespace Agent.Dialogs
                 }
 
                 
-                if (this.isError)
+                if (this.isError || this.workState == WORK_STATE.CANCEL)
                 {
                     CleanM4a(this.recordInfoList);
                     return;
@@ -828,10 +832,12 @@ namespace Agent.Dialogs
 
         private void CancelProcess()
         {
-            // Only a Yes answer cancels. Transcoding or parsing already in progress is not stopped
-            // here; the running method later finds DialogResult set to Cancel.
-            if (MessageBox.Show(Str.DLG_RecoDataTransferCancel, "Pen Manager", MessageBoxButtons.YesNo) == DialogResult.Yes)
+            // Only a Yes answer cancels; once cancelled, the running method's own call closes without
+            // asking again. Transcoding or parsing already in progress is not stopped here; the
+            // running method later finds workState set to CANCEL and stops before the import.
+            if (this.workState == WORK_STATE.CANCEL || MessageBox.Show(Str.DLG_RecoDataTransferCancel, "Pen Manager", MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
+                this.workState = WORK_STATE.CANCEL;
                 this.DialogResult = DialogResult.Cancel;
                 this.Close();
             }
@@ -865,7 +871,7 @@ namespace Agent.Dialogs
             var size       = 1;
             var color      = MainFrm.GetInstance().l2;
 
-            ControlPaint.DrawBorder(e.Graphics, e.ClipRectangle,
+            ControlPaint.DrawBorder(e.Graphics, panelMain.ClientRectangle,
                                 color, size, ButtonBorderStyle.Solid,   // left
                                 color, size, ButtonBorderStyle.Solid,   // top
                                 color, size, ButtonBorderStyle.Solid,   // right

@@ -50,8 +50,9 @@ namespace Agent.Dialogs
             // location
             labelScannedDevice.Location = new Point(40, 40);
             // Centers the no-device label inside the scan list area using its measured size, so
-            // AutoSize must already be set above.
-            labelNoDevice.Location = new Point((panelScanList.Size.Width - labelNoDevice.Width) / 2, (panelScanList.Size.Height - labelNoDevice.Height) / 2);
+            // AutoSize must already be set above. The label belongs to the form, so the list's
+            // offset is added.
+            labelNoDevice.Location = new Point(panelScanList.Location.X + (panelScanList.Size.Width - labelNoDevice.Width) / 2, panelScanList.Location.Y + (panelScanList.Size.Height - labelNoDevice.Height) / 2);
 
             // 버튼 위치 변경
             btnScan.Location = new Point(470, 420);

@@ -61,7 +61,8 @@ namespace Agent.Dialogs
 
         /// <summary>
         /// startTime is in milliseconds. The same file only seeks; a new file gets a new reader
-        /// bound to the player. A missing file is ignored without playing.
+        /// bound to the player, and the old reader is closed. A missing file is ignored without
+        /// playing.
         /// </summary>
         public void SetMedia(string filename, int startTime) 
         {
@@ -74,9 +75,11 @@ namespace Agent.Dialogs
                 else
                 {
                     this.filename = filename;
+                    AudioFileReader oldReader = audioReader;
                     audioReader = new AudioFileReader(filename);
                     audioReader.CurrentTime = new TimeSpan(0, 0, 0, 0, startTime);
                     player.Init(audioReader);
+                    oldReader?.Dispose();
                 }
                 Play();
             }
@@ -145,12 +148,16 @@ namespace Agent.Dialogs
                             int sec = (int)time.TotalSeconds;
 
                             // Reaching the last whole second is treated as the end. Playback
-                            // pauses, then a new player and reader are rewound to zero, ready to
-                            // play from the start.
+                            // pauses, then the old player and reader are released and new ones
+                            // are rewound to zero, ready to play from the start; a seek on the
+                            // bar then resumes.
                             if (sec == (int)audioReader.TotalTime.TotalSeconds)
                             {
                                 trackBar.Value = 0;
                                 Pause();
+                                isEnd = true;
+                                player.Dispose();
+                                audioReader.Dispose();
                                 player = new DirectSoundOut();
                                 audioReader = new AudioFileReader(filename);
                                 audioReader.CurrentTime = time = new TimeSpan(0, 0, 0, 0, 0);
@@ -241,6 +248,8 @@ namespace Agent.Dialogs
                 timer = null;
             }
             player.Pause();
+            player.Dispose();
+            audioReader?.Dispose();
             state = STATE.NONE;
             // Clears the singleton so GetInstance never returns a closed form.
             instance.Dispose();

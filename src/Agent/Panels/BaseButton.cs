@@ -34,6 +34,7 @@ namespace Agent.Panels
         public BaseButton(int id)
         {
             InitializeComponent();
+            components.Add(toolTip);
 
             // Default colours come from the main form. SetTextColor and SetBackColor replace them.
             textOn = MainFrm.GetInstance().bg2;

@@ -367,11 +367,11 @@ namespace Agent.Panels
                     var penInList = listPen[i];
                 }
 
-                // Each tile is placed by its index times its own height. A tile added as the third
-                // entry, 40 px tall, goes at y = 80.
+                // Each tile is placed by its index times its own height, counted from the list's
+                // scrolled origin. A tile added as the third entry, 40 px tall, goes at y = 80.
                 for (int i = pe; i < li; i++)
                 {
-                    listPen[i].Location = new Point(0, listPen[i].Size.Height * i);
+                    listPen[i].Location = new Point(0, listPen[i].Size.Height * i + penListPanel.AutoScrollPosition.Y);
 
                     listPen[i].RefreshData();
                     penListPanel.Controls.Add(listPen[i]);
@@ -386,10 +386,11 @@ namespace Agent.Panels
                 }
 
                 // Removing at the fixed index li works because each removal shifts the later
-                // controls down. With li = 2 and pe = 5, index 2 is removed three times.
+                // controls down. With li = 2 and pe = 5, index 2 is removed three times. Disposing
+                // a tile removes it and releases its window.
                 for (int i = li; i < pe; i++)
                 {
-                    penListPanel.Controls.RemoveAt(li);
+                    penListPanel.Controls[li].Dispose();
                 }
             }
 

@@ -145,7 +145,7 @@ namespace Agent.Panels
             {
                 int borderWidth = 1;
                 Color borderColor = MainFrm.GetInstance().l1;
-                ControlPaint.DrawBorder(e.Graphics, e.ClipRectangle,
+                ControlPaint.DrawBorder(e.Graphics, this.ClientRectangle,
                 borderColor, borderWidth, ButtonBorderStyle.Solid, // left           
                 borderColor, borderWidth, ButtonBorderStyle.Solid, // top
                 borderColor, borderWidth, ButtonBorderStyle.Solid, // right

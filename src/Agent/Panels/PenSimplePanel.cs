@@ -41,13 +41,19 @@ namespace Agent.Panels
             labelMacAddress.ForeColor = MainFrm.GetInstance().f3;
 
             // Moving onto a child raises MouseLeave on the panel, so these children re-apply the
-            // hover colour and the border stays shown.
+            // hover colour and the border stays shown; leaving the panel from a child clears it.
             labelProfileName.MouseEnter += new System.EventHandler(this.PenSimplePanel_MouseEnter);
             labelBattery1.MouseEnter += new System.EventHandler(this.PenSimplePanel_MouseEnter);
             labelBattery2.MouseEnter += new System.EventHandler(this.PenSimplePanel_MouseEnter);
             labelMacAddress.MouseEnter += new System.EventHandler(this.PenSimplePanel_MouseEnter);
             btnDisconnect.MouseEnter += new System.EventHandler(this.PenSimplePanel_MouseEnter);
             btnDataTransfer.MouseEnter += new System.EventHandler(this.PenSimplePanel_MouseEnter);
+            labelProfileName.MouseLeave += new System.EventHandler(this.PenSimplePanel_MouseLeave);
+            labelBattery1.MouseLeave += new System.EventHandler(this.PenSimplePanel_MouseLeave);
+            labelBattery2.MouseLeave += new System.EventHandler(this.PenSimplePanel_MouseLeave);
+            labelMacAddress.MouseLeave += new System.EventHandler(this.PenSimplePanel_MouseLeave);
+            btnDisconnect.MouseLeave += new System.EventHandler(this.PenSimplePanel_MouseLeave);
+            btnDataTransfer.MouseLeave += new System.EventHandler(this.PenSimplePanel_MouseLeave);
 
 
             Size sizeR = MainFrm.GetInstance().sizeRightPanel;
@@ -151,7 +157,7 @@ namespace Agent.Panels
             int borderWidth = 1;
             Color borderColor = MainFrm.GetInstance().l2;
 
-            ControlPaint.DrawBorder(e.Graphics, e.ClipRectangle,
+            ControlPaint.DrawBorder(e.Graphics, btnDisconnect.ClientRectangle,
             borderColor, borderWidth, ButtonBorderStyle.Solid, // left           
             borderColor, borderWidth, ButtonBorderStyle.Solid, // top
             borderColor, borderWidth, ButtonBorderStyle.Solid, // right
@@ -165,7 +171,7 @@ namespace Agent.Panels
             {
                 int borderWidth = 1;
                 Color borderColor = MainFrm.GetInstance().l1;
-                ControlPaint.DrawBorder(e.Graphics, e.ClipRectangle,
+                ControlPaint.DrawBorder(e.Graphics, this.ClientRectangle,
                 borderColor, borderWidth, ButtonBorderStyle.Solid, // left           
                 borderColor, borderWidth, ButtonBorderStyle.Solid, // top
                 borderColor, borderWidth, ButtonBorderStyle.Solid, // right

@@ -151,10 +151,12 @@ namespace Agent.Panels
 
         /// <summary>
         /// penListPanel.Controls.Clear() also removes panelRegisterdPen, so it is added back. After
-        /// Clear the offline container is always the only child.
+        /// Clear the offline container is always the only child. The old pen panels are disposed.
         /// </summary>
         public void Clear()
         {
+            connectedList.ForEach(panel => panel.Dispose());
+            disconnectedList.ForEach(panel => panel.Dispose());
             panelRegisterdPen.Controls.Clear();
             penListPanel.Controls.Clear();
             connectedList.Clear();

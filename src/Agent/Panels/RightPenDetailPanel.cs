@@ -219,9 +219,10 @@ namespace Agent.Panels
             // Shows used space, not free space: 0.5 is taken from the free share before it is
             // subtracted from 100, so the used share rounds to the nearest percent. For example,
             // 370 free of 1000 gives 36.5, then 63.5, and the label shows 63. A memoryTotal of
-            // zero gives a float NaN or infinity here rather than an exception.
+            // zero (no status received yet) gives NaN or infinity here, so it shows 0 % used.
             float free = ((float)data.memoryFree / (float)data.memoryTotal) * 100.0f - 0.5f;
             free = 100.0f - free;
+            if (data.memoryTotal == 0) free = 0.0f;
             labelFreeSpace.Text = String.Format("{0} / 100 %", ((int)free));
             labelFreePercent.Text = String.Format("{0} %", ((int)free));
             Size freeSize = TextRenderer.MeasureText(labelFreePercent.Text, labelFreePercent.Font);
@@ -356,17 +357,19 @@ namespace Agent.Panels
                 this.newPassword = dlg.newPassword;
 
 
-                if (this.newPassword == "")
-                {
-                    tbNewPassword.Text = Str.PEN_PasswordNotUsing;
-                }
-                else
-                {
-                    tbNewPassword.Text = "●●●●";
-                }
-
+                // The box shows the new state only once the pen has accepted it, and a refusal
+                // is shown as the rename's is, also with notifications minimized.
                 if (data.ChangePassword(oldPassword, newPassword))
                 {
+                    if (this.newPassword == "")
+                    {
+                        tbNewPassword.Text = Str.PEN_PasswordNotUsing;
+                    }
+                    else
+                    {
+                        tbNewPassword.Text = "●●●●";
+                    }
+
                     if (!Settings.GetInstance().isMinimizeNoti)
                     {
                         MainFrm.GetInstance().MessageBoxShow(Str.DLG_ChangePasswordComplete, MessageBoxButtons.OK);
@@ -374,10 +377,7 @@ namespace Agent.Panels
                 }
                 else
                 {
-                    if (!Settings.GetInstance().isMinimizeNoti)
-                    {
-                        MainFrm.GetInstance().MessageBoxShow(Str.DLG_PenSettingError, MessageBoxButtons.OK);
-                    }
+                    MainFrm.GetInstance().MessageBoxShow(Str.DLG_PenSettingError, MessageBoxButtons.OK);
                 }
             }
         }

@@ -446,6 +446,7 @@ namespace Agent.Panels
                 {
                     DlgR100DataTransfer dlgR100DataTransfer = new DlgR100DataTransfer(data);
                     dlgR100DataTransfer.ShowDialog();
+                    dlgR100DataTransfer.Dispose();
                 }
             }
             // Refreshes after the modal dialog closes so the button state reflects files that were
@@ -471,9 +472,19 @@ namespace Agent.Panels
                         string destPath = data.drive + ":\\" + firmName;
                         // File.Copy without overwrite throws if the target exists, so an existing
                         // file of the same name is kept, and the success message is still shown.
+                        // A copy that fails (device full, write-protected or removed) shows the
+                        // failure message instead.
                         if (File.Exists(destPath) == false)
                         {
-                            File.Copy(lastFirmwarePath, destPath);
+                            try
+                            {
+                                File.Copy(lastFirmwarePath, destPath);
+                            }
+                            catch
+                            {
+                                MainFrm.GetInstance().MessageBoxShow(Str.DLG_RECO_FirmFailed, MessageBoxButtons.OK, MessageBoxIcon.None);
+                                return;
+                            }
                         }
                         
                         MainFrm.GetInstance().MessageBoxShow(Str.DLG_RECO_FirmSuccess, MessageBoxButtons.OK, MessageBoxIcon.None);
@@ -487,7 +498,7 @@ namespace Agent.Panels
         {
             int borderSize = 1;
             Color borderColor = MainFrm.GetInstance().l2;
-            ControlPaint.DrawBorder(e.Graphics, e.ClipRectangle, //defines a bounding rectangle for styling borders
+            ControlPaint.DrawBorder(e.Graphics, panelNotice.ClientRectangle, //defines a bounding rectangle for styling borders
                                     borderColor, borderSize, ButtonBorderStyle.Solid, //left
                                     borderColor, borderSize, ButtonBorderStyle.Solid, //top
                                     borderColor, borderSize, ButtonBorderStyle.Solid, //right

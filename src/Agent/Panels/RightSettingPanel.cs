@@ -551,7 +551,7 @@ namespace Agent.Panels
             int borderWidth = 1;
             Color borderColor = MainFrm.GetInstance().l2;
             ControlPaint.DrawBorder(e.Graphics,
-                e.ClipRectangle,
+                tbSaveLocation.ClientRectangle,
                 borderColor, borderWidth, ButtonBorderStyle.Solid,
                 borderColor, borderWidth, ButtonBorderStyle.Solid,
                 borderColor, borderWidth, ButtonBorderStyle.Solid,

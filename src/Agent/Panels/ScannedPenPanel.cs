@@ -58,11 +58,12 @@ namespace Agent.Panels
             this.MouseLeave += new EventHandler(OnMouseLeave);
 
             // This runs after the labels are added, so hovering or clicking the name or MAC text
-            // also highlights or selects the row. Without it, the labels would swallow those
-            // events.
+            // also highlights or selects the row, and leaving the row from them clears it.
+            // Without it, the labels would swallow those events.
             for (int i = 0; i < this.Controls.Count; ++i)
             {
                 this.Controls[i].MouseEnter += new EventHandler(OnMouseEnter);
+                this.Controls[i].MouseLeave += new EventHandler(OnMouseLeave);
                 this.Controls[i].Click += new EventHandler(OnClick);
             }
 
@@ -90,7 +91,7 @@ namespace Agent.Panels
 
                 int borderWidth = 1;
                 Color lineColor = MainFrm.GetInstance().l1;
-                ControlPaint.DrawBorder(e.Graphics, e.ClipRectangle, lineColor, borderWidth, ButtonBorderStyle.Solid, lineColor, borderWidth, ButtonBorderStyle.Solid, lineColor, borderWidth, ButtonBorderStyle.Solid, lineColor, borderWidth, ButtonBorderStyle.Solid);
+                ControlPaint.DrawBorder(e.Graphics, this.ClientRectangle, lineColor, borderWidth, ButtonBorderStyle.Solid, lineColor, borderWidth, ButtonBorderStyle.Solid, lineColor, borderWidth, ButtonBorderStyle.Solid, lineColor, borderWidth, ButtonBorderStyle.Solid);
             }
         }
 
