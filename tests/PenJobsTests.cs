@@ -134,6 +134,7 @@ namespace Agent.Tests
             string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "pen-browser")).FullName;
             string chrome = Path.Combine(dir, "chrome"), log = Path.Combine(dir, "log");
             File.WriteAllText(chrome, "#!/bin/sh\necho \"$@\" >> '" + log + "'\n");
+            File.Delete(log);
             Process.Start("chmod", "+x " + chrome).WaitForExit();
             Registry.SetValue(@"HKEY_CLASSES_ROOT\ChromeHTML\shell\open\command", "", "\"" + chrome + "\" -- \"%1\"");
             // The extension's store page opens once per run (ShowExtensionPage); here it counts as shown.
