@@ -2691,9 +2691,6 @@ namespace Agent
                 command.CommandText = "INSERT OR REPLACE INTO extra(id, value) values('synctime', '" + Settings.GetInstance().syncTime + "')";
                 command.ExecuteNonQuery();
 
-                cmd.Dispose();
-                updatecmd.Dispose();
-
                 BeginInvoke(new MethodInvoker(() =>
                 {
                     Panels.RightSettingPanel.GetInstance().RefreshPanels();
